@@ -1,0 +1,11 @@
+using UnityEngine;
+namespace FallenWorld.Host
+{
+	public static partial class Scenes
+	{
+		public static void StageScene() { }
+		public static void EndingScene() { }
+		public static void CreditsScene() { }
+		public static void IntroScene() { }
+	}
+}
