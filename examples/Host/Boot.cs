@@ -16,6 +16,7 @@ namespace FallenWorld.Host
 			m.levelTotal = 9;
 			m.gotoScene = Logos;
 			m.cheatOn = cheat;
+			m.iOSIconOn = true;
 			m.infoReady = new int[4];
 			m.upgrade = new int[9];
 			m.shadowObj = Prefab(() =>

@@ -1,0 +1,59 @@
+using System;
+using System.IO;
+using System.Linq;
+using FallenWorld.Host;
+using UnityEngine;
+using Xunit;
+
+namespace FallenWorld.Tests
+{
+	/// Drives the start the way a player would, on a save file of the test's own.
+	static class Play
+	{
+		public static SCR_main Main => Game.Main;
+
+		public static void Start(string save = null, bool cheat = false)
+		{
+			PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "fallenworld-test-" + Guid.NewGuid() + ".txt");
+			if (save != null) File.WriteAllText(PlayerPrefs.FilePath, save.Replace(' ', '\n'));
+			Screen.SetResolution(1280, 800, false);
+			Game.Start(cheat);
+		}
+
+		/// Starts again on the same save, as a second run of the program.
+		public static void Restart()
+		{
+			PlayerPrefs.FilePath = PlayerPrefs.FilePath;
+			Game.Start();
+		}
+
+		public static void Until(Func<bool> done, float seconds = 30)
+		{
+			for (float t = 0; !done(); t += Game.Step)
+			{
+				Assert.True(t < seconds, "timed out");
+				Game.Frame();
+			}
+		}
+
+		public static bool Shown(string text) => Game.Texts().Contains(text);
+
+		public static void ToTitle() => Until(() => Shown("Click to start"));
+
+		public static void ToMenu()
+		{
+			ToTitle();
+			Game.Click(640, 400);
+			Until(() => Main.scene == Scenes.Menu && Game.Options().Any());
+		}
+
+		/// Waits for the option, clicks it and lets its flash run out.
+		public static void Pick(int id)
+		{
+			Until(() => Game.Options().Any(o => o.id == id));
+			Game.Wait(0.4f);
+			Game.Choose(id);
+			Game.Wait(0.4f);
+		}
+	}
+}
