@@ -74,7 +74,8 @@ namespace FallenWorld.Host
 
 		public static void Size(int w, int h) => Screen.SetResolution(w, h, false);
 
-		static readonly FieldInfo optionId = typeof(SCR_option).GetField("id", BindingFlags.Instance | BindingFlags.NonPublic);
+		static readonly FieldInfo optionId = typeof(SCR_option).GetField("id", BindingFlags.Instance | BindingFlags.NonPublic),
+			optionLocked = typeof(SCR_option).GetField("locked", BindingFlags.Instance | BindingFlags.NonPublic);
 
 		/// The options on screen by id, with the pixel they are centred on.
 		public static List<(int id, Vector2 at)> Options() => GameObject.FindGameObjectsWithTag("Option")
@@ -110,7 +111,7 @@ namespace FallenWorld.Host
 				Rect r = g.pixelInset;
 				string name = g.texture ? g.texture.name : g.gameObject.name.Replace("(Clone)", "");
 				var option = g.GetComponent<SCR_option>();
-				string id = option ? $"option {optionId.GetValue(option)} at {At(p)} " : "";
+				string id = option ? $"option {optionId.GetValue(option)} at {At(p)}{((int)optionLocked.GetValue(option) == 2 ? " greyed" : "")} " : "";
 				s.AppendLine($"{id}texture {name} rect ({p.x + r.x:F0}, {p.y + r.y:F0}, {r.width:F0}, {r.height:F0})");
 			}
 			foreach (var tag in new[] { "Player", "Enemy", "Defence" })
