@@ -50,10 +50,12 @@ namespace FallenWorld.Host
 			return t.gameObject;
 		}
 
-		public static GameObject Mesh(GameObject parent, string path, int materials = 1)
+		public static GameObject Mesh(GameObject parent, string path, int materials = 1) => Skin(Child(parent, path), materials);
+
+		/// Gives g a Renderer with that many blank materials.
+		public static GameObject Skin(GameObject g, int materials = 1)
 		{
-			var g = Child(parent, path, typeof(Renderer));
-			g.renderer.sharedMaterials = Enumerable.Range(0, materials).Select(_ => new Material()).ToArray();
+			g.AddComponent<Renderer>().sharedMaterials = Enumerable.Range(0, materials).Select(_ => new Material()).ToArray();
 			return g;
 		}
 
@@ -70,7 +72,7 @@ namespace FallenWorld.Host
 		public static GameObject SoundStack(GameObject parent, string name, int voices, int clips)
 		{
 			var stack = Child(parent, name, typeof(SCR_soundStack));
-			for (int i = 0; i < voices; i++) Sound(Child(stack, name + "_" + i), name, clips);
+			for (int i = 0; i < voices; i++) Sound(Child(stack, stack.name + "_" + i), stack.name, clips);
 			return stack;
 		}
 

@@ -3,7 +3,6 @@ namespace FallenWorld.Host
 {
 	public static partial class Scenes
 	{
-		public static void StageScene() { }
 		public static void EndingScene() { }
 		public static void CreditsScene() { }
 		public static void IntroScene() { }

@@ -45,7 +45,7 @@ namespace UnityEngine
 			this.name = name;
 			asset = Engine.building > 0 && Engine.assetMode;
 			Add(new Transform());
-			Engine.all.Add(this);
+			if (!asset) Engine.all.Add(this);
 		}
 
 		public Transform transform => (Transform)components[0];

@@ -47,6 +47,40 @@ namespace FallenWorld.Tests
 			Until(() => Main.scene == Scenes.Menu && Game.Options().Any());
 		}
 
+		/// Loads the stage of that level the way the menu's Play does (fade, then scene 1).
+		public static void ToStage(int level, string save = "progress=1 levelsUnlocked=9 levelsUnlockedHard=9")
+		{
+			Start(save);
+			Game.Wait(0.1f);
+			Main.level = level;
+			Main.gotoScene = Scenes.Stage;
+			Main.fadeOut(0);
+			Until(() => Main.scene == Scenes.Stage && Ninja);
+		}
+
+		public static SCR_ninjaControl Ninja => GameObject.FindWithTag("Player")?.GetComponent<SCR_ninjaControl>();
+		public static SCR_level Level => GameObject.FindWithTag("GameController").GetComponent<SCR_level>();
+		public static GameObject[] Tagged(string tag) => GameObject.FindGameObjectsWithTag(tag);
+
+		/// Puts the pointer over a point of the world.
+		public static void Aim(Vector3 world)
+		{
+			var v = Camera.main.WorldToViewportPoint(world);
+			Game.Mouse(v.x * Screen.width, v.y * Screen.height);
+		}
+
+		/// Plays until done, pointing at the nearest robot that can be hit.
+		public static void Fight(Func<bool> done, float seconds = 120)
+		{
+			Until(() =>
+			{
+				var near = Tagged("Enemy").Where(e => e.GetComponent<SCR_enemy>().targetable)
+					.OrderBy(e => (e.transform.position - Ninja.transform.position).sqrMagnitude).FirstOrDefault();
+				if (near) Aim(near.transform.position);
+				return done();
+			}, seconds);
+		}
+
 		/// Waits for the option, clicks it and lets its flash run out.
 		public static void Pick(int id)
 		{
