@@ -116,11 +116,19 @@ namespace FallenWorld.Host
 			}
 			foreach (var tag in new[] { "Player", "Enemy", "Defence" })
 				foreach (var g in GameObject.FindGameObjectsWithTag(tag))
-					s.AppendLine($"{tag.ToLower()} {g.name.Replace("(Clone)", "")} at {g.transform.position} {State(g)}");
+					s.AppendLine($"{tag.ToLower()} {g.name.Replace("(Clone)", "")} at {g.transform.position}{OnScreen(g.transform.position)} {State(g)}");
 			return s.ToString().TrimEnd();
 		}
 
 		static string At(Vector2 p) => $"({p.x:F0}, {p.y:F0})";
+
+		/// Where the main camera shows a point of the world, in pixels, if in front of it.
+		static string OnScreen(Vector3 world)
+		{
+			var cam = Camera.main;
+			Vector3 v = cam ? cam.WorldToViewportPoint(world) : new Vector3(0, 0, -1);
+			return v.z > 0 ? " screen " + At(Pixel(v)) : "";
+		}
 
 		static string State(GameObject g)
 		{

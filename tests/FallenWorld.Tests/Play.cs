@@ -81,6 +81,18 @@ namespace FallenWorld.Tests
 			}, seconds);
 		}
 
+		/// Plays until done, every robot that can be hit struck down at once, the ninja kept in a corner.
+		public static void Smite(Func<bool> done, float seconds = 300)
+		{
+			Until(() =>
+			{
+				Aim(new Vector3(-8, 0, -6));
+				foreach (var e in Tagged("Enemy").Select(e => e.GetComponent<SCR_enemy>()).Where(e => e.targetable))
+					e.hit(5000, 6, Ninja.transform.position, 0, Ninja.gameObject, 0);
+				return done();
+			}, seconds);
+		}
+
 		/// Waits for the option, clicks it and lets its flash run out.
 		public static void Pick(int id)
 		{
