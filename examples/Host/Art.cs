@@ -12,11 +12,12 @@ namespace FallenWorld.Host
 		public static AudioClip[] Clips(string name, int count) =>
 			Enumerable.Range(0, count).Select(i => new AudioClip { name = name + i, length = 1 }).ToArray();
 
-		/// A flat square on the ground plane, half units from its centre to each side.
-		public static Mesh Quad(string name, float half) => new Mesh
+		/// A flat square on the ground plane, half units from its centre to each side (upright: modelled Z up, laid flat by its object's rotation).
+		public static Mesh Quad(string name, float half, bool upright = false) => new Mesh
 		{
 			name = name,
-			vertices = new[] { new Vector3(-half, 0, -half), new Vector3(half, 0, -half), new Vector3(half, 0, half), new Vector3(-half, 0, half) },
+			vertices = new[] { new Vector3(-half, 0, -half), new Vector3(half, 0, -half), new Vector3(half, 0, half), new Vector3(-half, 0, half) }
+				.Select(v => upright ? new Vector3(v.x, v.z, 0) : v).ToArray(),
 			uv = new[] { new Vector2(0, 0), new Vector2(1, 0), new Vector2(1, 1), new Vector2(0, 1) },
 			triangles = new[] { 0, 2, 1, 0, 3, 2 },
 		};

@@ -45,6 +45,7 @@ namespace FallenWorld.Host
 			spawner.scrapTex = Tex("scrap");
 			spawner.katanaTex = Tex("katanaLoose");
 			spawner.impactObj = Prefab(() => Effect("impact"));
+			TerrainGenerator();
 			foreach (var snd in new[] { "enemyExplode", "enemyDefeat", "impactLight", "impactMedium", "impactHeavy", "robotShotLight",
 				"enemySlash", "enemySlashHit", "enemyGunShot", "flame", "electricShock", "robotCry_0", "robotCry_1", "robotCry_2", "robotCry_3" })
 				SoundStack(gc, "SND_" + snd, 2, 2);
@@ -90,6 +91,27 @@ namespace FallenWorld.Host
 					});
 					Resources.Add("Mesh/" + name, model);
 				}
+		}
+
+		/// The tile-based terrain builder SCR_level turns to when its debug level is set, with blank tile meshes.
+		static void TerrainGenerator()
+		{
+			var g = Obj("terrainGenerator", null, typeof(SCR_mapData)).AddComponent<SCR_terrainGenerator>();
+			Mesh[] Tiles(string name, int count) => Enumerable.Range(0, count).Select(i => Quad(name + i, 0.5f, true)).ToArray();
+			g.meshCol_Flat = Tiles("colFlat", 3);
+			g.meshCol_Edge = Tiles("colEdge", 3);
+			g.mesh_Flat = Tiles("flat", 2);
+			g.mesh_Edge = Tiles("edge", 4);
+			g.mesh_EdgeCliff = Tiles("edgeCliff", 3);
+			g.mesh_ElevatedCliff = Tiles("elevatedCliff", 3);
+			g.mesh_Road_0 = Tiles("road0_", 7);
+			g.mesh_Road_1 = Tiles("road1_", 7);
+			g.mesh_Shadow = Tiles("shadow", 4);
+			g.meshCol_Block = Tiles("colBlock", 2);
+			g.mesh_Block = Tiles("block", 2);
+			g.mesh_BlockShadow = Tiles("blockShadow", 2);
+			g.mesh_Tower = Tiles("tower", 2);
+			g.mesh_TowerShadow = Tiles("towerShadow", 2);
 		}
 
 		static GameObject Dome() => Prefab(() =>

@@ -319,7 +319,7 @@ namespace UnityEngine
 			for (Type t = src.GetType(); t != typeof(Component) && t != null; t = t.BaseType)
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsNotSerialized || (script && !f.IsPublic)) continue;
+					if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || (script && !f.IsPublic)) continue;
 					f.SetValue(dst, CopyValue(f.GetValue(src), map));
 				}
 		}
