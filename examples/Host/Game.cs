@@ -30,6 +30,7 @@ namespace FallenWorld.Host
 		public static void Start(bool cheat = false)
 		{
 			Engine.Reset();
+			UnityEngine.Random.seed = 0;
 			Log.Clear();
 			Input.mousePosition = Vector3.zero;
 			for (int b = 0; b < 3; b++) Input.SetMouseButton(b, false);

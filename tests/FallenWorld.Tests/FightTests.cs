@@ -10,15 +10,8 @@ namespace FallenWorld.Tests
 {
 	public class FightTests
 	{
-		static T[] All<T>() where T : Object => Object.FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
 		static int Hp(GameObject g) => (int)typeof(SCR_enemyTarget).GetField("hp", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(g.GetComponent<SCR_enemyTarget>());
 		static GameObject Dome => GameObject.Find("dome(Clone)");
-
-		static void Go(int level)
-		{
-			ToStage(level);
-			Until(() => Shown("GO!"));
-		}
 
 		[Fact]
 		public void WavesArriveLandOnTheTerrainAndHeadForTheDome()

@@ -81,14 +81,29 @@ namespace FallenWorld.Tests
 			}, seconds);
 		}
 
+		/// Loads the stage of that level and waits for its "GO!".
+		public static void Go(int level = 1, string save = "progress=1 levelsUnlocked=9")
+		{
+			ToStage(level, save);
+			Until(() => Shown("GO!"));
+		}
+
+		public static T[] All<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
+
+		/// Strikes down every robot that can be hit, as the ninja.
+		public static void StrikeAll()
+		{
+			foreach (var e in Tagged("Enemy").Select(e => e.GetComponent<SCR_enemy>()).Where(e => e.targetable))
+				e.hit(5000, 6, Ninja.transform.position, 0, Ninja.gameObject, 0);
+		}
+
 		/// Plays until done, every robot that can be hit struck down at once, the ninja kept in a corner.
 		public static void Smite(Func<bool> done, float seconds = 300)
 		{
 			Until(() =>
 			{
 				Aim(new Vector3(-8, 0, -6));
-				foreach (var e in Tagged("Enemy").Select(e => e.GetComponent<SCR_enemy>()).Where(e => e.targetable))
-					e.hit(5000, 6, Ninja.transform.position, 0, Ninja.gameObject, 0);
+				StrikeAll();
 				return done();
 			}, seconds);
 		}

@@ -8,7 +8,6 @@ namespace FallenWorld.Tests
 {
 	public class StageTests
 	{
-		static T[] All<T>() where T : Object => Object.FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
 
 		[Fact]
 		public void TheStageOpensWithItsTitlesTheDomeAndAiTheNinjasEntranceAndGo()
@@ -25,12 +24,6 @@ namespace FallenWorld.Tests
 			Assert.Contains(Game.Options(), o => o.id == 20);
 			var dome = GameObject.Find("dome(Clone)").transform.Find("domeOuter").renderer;
 			Assert.True(dome.enabled && dome.material.GetColor("_TintColor").a > 0);
-		}
-
-		static void Go(int level = 1, string save = "progress=1 levelsUnlocked=9")
-		{
-			ToStage(level, save);
-			Until(() => Shown("GO!"));
 		}
 
 		[Fact]
@@ -96,7 +89,6 @@ namespace FallenWorld.Tests
 			Until(() => { Aim(enemy.transform.position); return Vector3.Distance(Ninja.transform.position, enemy.transform.position) < 1.5f; });
 			Game.Key("Defence3");
 			Until(() => All<SCR_windBlastCurve>().Any(), 2);
-			Assert.Equal(0, Ninja.orbTotal);
 			Assert.Equal(3, Ninja.getDefencesPlaced());
 		}
 

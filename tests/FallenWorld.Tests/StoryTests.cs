@@ -74,9 +74,7 @@ namespace FallenWorld.Tests
 					Input.PressButton(want);
 					want = null;
 				}
-				if (!GameObject.FindWithTag("TextBox"))
-					foreach (var e in Tagged("Enemy").Select(e => e.GetComponent<SCR_enemy>()).Where(e => e.targetable))
-						e.hit(5000, 6, Ninja.transform.position, 0, Ninja.gameObject, 0);
+				if (!GameObject.FindWithTag("TextBox")) StrikeAll();
 				Read();
 				return Main.scene == Scenes.Menu;
 			}, 400);
