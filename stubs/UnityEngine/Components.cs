@@ -35,7 +35,6 @@ namespace UnityEngine
 		public void SetTexture(string prop, Texture t) => textures[prop] = t;
 		public Texture GetTexture(string prop) => textures.TryGetValue(prop, out var t) ? t : null;
 		public void SetTextureOffset(string prop, Vector2 v) => offsets[prop] = v;
-		public Vector2 GetTextureOffset(string prop) => offsets.TryGetValue(prop, out var v) ? v : new Vector2(0, 0);
 		public void SetTextureScale(string prop, Vector2 v) => scales[prop] = v;
 	}
 
@@ -44,8 +43,6 @@ namespace UnityEngine
 		public bool enabled = true;
 		public Material[] sharedMaterials = { new Material() };
 		[NonSerialized] bool instanced;
-
-		public Material sharedMaterial { get => sharedMaterials[0]; set => sharedMaterials = new[] { value }; }
 
 		/// The renderer's own copies of its materials, made on first use, as Unity does.
 		public Material[] materials

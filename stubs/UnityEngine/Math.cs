@@ -29,7 +29,6 @@ namespace UnityEngine
 	{
 		public float x, y, z;
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public Vector3(float x, float y) { this.x = x; this.y = y; z = 0; }
 		public static Vector3 zero => new Vector3(0, 0, 0);
 		public static Vector3 one => new Vector3(1, 1, 1);
 		public static Vector3 up => new Vector3(0, 1, 0);
@@ -209,8 +208,6 @@ namespace UnityEngine
 		float[] M => m ??= new float[] { 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1 };
 		public float this[int row, int col] { get => M[row * 4 + col]; set => M[row * 4 + col] = value; }
 
-		public static Matrix4x4 identity => new Matrix4x4();
-
 		public static Matrix4x4 TRS(Vector3 t, Quaternion q, Vector3 s)
 		{
 			Vector3 r = q * Vector3.right * s.x, u = q * Vector3.up * s.y, f = q * Vector3.forward * s.z;
@@ -276,7 +273,6 @@ namespace UnityEngine
 	{
 		public float r, g, b, a;
 		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-		public Color(float r, float g, float b) : this(r, g, b, 1) { }
 		public override string ToString() => $"RGBA({r:F2}, {g:F2}, {b:F2}, {a:F2})";
 	}
 

@@ -188,8 +188,9 @@ namespace UnityEngine
 				var m = Method(c.GetType(), message, args.Length);
 				if (m != null)
 				{
+					// as in Unity, an exception ends only this call: it is logged and the game goes on
 					try { m.Invoke(c, args); }
-					catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+					catch (TargetInvocationException e) { Console.Error.WriteLine($"{c.GetType().Name}.{message}: {e.InnerException}"); }
 				}
 			}
 		}
