@@ -19,11 +19,7 @@ namespace FallenWorld.Host
 			m.iOSIconOn = true;
 			m.infoReady = new int[4];
 			m.upgrade = new int[9];
-			m.shadowObj = Prefab(() =>
-			{
-				var s = Obj("shadow", null, typeof(Renderer), typeof(SCR_shadow));
-				return s;
-			});
+			m.shadowObj = Prefab(() => Obj("shadow", null, typeof(Renderer), typeof(SCR_shadow)));
 
 			var gui = main.AddComponent<SCR_gui>();
 			gui.optionObj = Prefab(() => Obj("option", "Option", typeof(GUITexture), typeof(SCR_option)));

@@ -34,11 +34,7 @@ namespace FallenWorld.Host
 			spawner.enemyTex = Texs("robot", 7);
 			spawner.explodeObj = new[]
 			{
-				Prefab(() =>
-				{
-					var scrap = Obj("scrapMetal", null, typeof(MeshFilter), typeof(Renderer), typeof(Rigidbody), typeof(SCR_scrapMetal));
-					return scrap;
-				}),
+				Prefab(() => Obj("scrapMetal", null, typeof(MeshFilter), typeof(Renderer), typeof(Rigidbody), typeof(SCR_scrapMetal))),
 				Prefab(() => Effect("explosion")), Prefab(() => Effect("explosionSmoke")), Prefab(() => Effect("blast")),
 			};
 			spawner.scrapMesh = new[] { Quad("scrap0", 0.5f), Quad("scrap1", 0.5f) };
