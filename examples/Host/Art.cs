@@ -97,10 +97,10 @@ namespace FallenWorld.Host
 			return a;
 		}
 
-		public static ParticleEmitter Particles(GameObject g, float life = 0.5f)
+		public static ParticleEmitter Particles(GameObject g)
 		{
 			var p = g.AddComponent<ParticleEmitter>();
-			p.maxEnergy = life;
+			p.maxEnergy = 0.5f;
 			return p;
 		}
 
