@@ -93,7 +93,7 @@ namespace FallenWorld.Host
 
 		/// The visible texts, without their shadows.
 		static IEnumerable<GUIText> VisibleTexts() => UnityEngine.Object.FindObjectsOfType(typeof(GUIText)).Cast<GUIText>()
-			.Where(t => t.enabled && t.text != "" && t.material.GetColor("_Color").a > 0
+			.Where(t => t.enabled && !string.IsNullOrEmpty(t.text) && t.material.GetColor("_Color").a > 0
 				&& (t.transform.parent == null || !t.transform.parent.GetComponent<GUIText>()));
 
 		public static List<string> Texts() => VisibleTexts().Select(t => t.text).ToList();

@@ -12,7 +12,8 @@ namespace UnityEngine
 		Transform par;
 		internal readonly List<Transform> children = new List<Transform>();
 
-		public Vector3 localPosition { get => lp; set => lp = value; }
+		/// A position with a NaN or infinite coordinate is refused and the old one kept, as Unity does.
+		public Vector3 localPosition { get => lp; set { if (Finite(value)) lp = value; } }
 		public Quaternion localRotation { get => lr; set => lr = value.Sane(); }
 		public Vector3 localScale { get => ls; set => ls = value; }
 		public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
@@ -20,8 +21,10 @@ namespace UnityEngine
 		public Vector3 position
 		{
 			get => par == null ? lp : par.localToWorldMatrix.MultiplyPoint3x4(lp);
-			set => lp = par == null ? value : par.localToWorldMatrix.inverse.MultiplyPoint3x4(value);
+			set { if (Finite(value)) lp = par == null ? value : par.localToWorldMatrix.inverse.MultiplyPoint3x4(value); }
 		}
+
+		static bool Finite(Vector3 v) => float.IsFinite(v.x) && float.IsFinite(v.y) && float.IsFinite(v.z);
 
 		public Quaternion rotation
 		{

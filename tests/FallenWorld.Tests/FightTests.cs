@@ -71,6 +71,27 @@ namespace FallenWorld.Tests
 		}
 
 		[Fact]
+		public void ARobotStruckByItsOwnAirstrikeStaysWhereItStoodAndASlashDefeatsIt()
+		{
+			Go(1, "progress=1 levelsUnlocked=9 difficulty=1");
+			var spawner = Level.GetComponent<SCR_enemySpawner>();
+			spawner.@event(0);
+			foreach (var e in Tagged("Enemy")) Object.Destroy(e);
+			Aim(new Vector3(-8, 0, -6));
+			var robot = (GameObject)Object.Instantiate(spawner.enemyObj[3], new Vector3(5, 0, 0), Quaternion.identity);
+			robot.GetComponent<SCR_enemy>().startUp(3, spawner.enemyTex[3], Quaternion.Euler(0, 270, 0), new Vector2(9, 6.75f));
+			int hp = Hp(Dome);
+			Until(() => Hp(Dome) < hp, 15);
+			var stood = robot.transform.position;
+			Level.updateMissile(1000, new Vector2(stood.x, stood.z));
+			Until(() => All<SCR_missile>().Any() && !All<SCR_missile>()[0].renderer.enabled, 3);
+			Game.Frame();
+			Assert.Equal(stood, robot.transform.position);
+			Assert.True(robot.GetComponent<SCR_enemy>().targetable);
+			Until(() => { Aim(robot.transform.position); return spawner.getEnemiesDefeated() == 1; }, 20);
+		}
+
+		[Fact]
 		public void DefeatedRobotsBreakIntoScrapAndPointsAndTheXpCounts()
 		{
 			Go(1);
@@ -96,6 +117,7 @@ namespace FallenWorld.Tests
 			Assert.True(Main.xp > 700);
 			Pick(12);
 			Until(() => Shown("STAGE  2") && Shown("UNLOCKED!"));
+			Assert.Contains("text \"UNLOCKED!\"", Game.Show());
 			Game.Click(640, 400);
 			Until(() => Game.Options().Any(o => o.id == 40));
 			Assert.Equal(2, Main.level);
