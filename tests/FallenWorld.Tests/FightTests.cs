@@ -13,6 +13,25 @@ namespace FallenWorld.Tests
 		static int Hp(GameObject g) => (int)typeof(SCR_enemyTarget).GetField("hp", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(g.GetComponent<SCR_enemyTarget>());
 		static GameObject Dome => GameObject.Find("dome(Clone)");
 
+		/// Level 1 with its waves stopped and cleared, the ninja kept in a corner.
+		static SCR_enemySpawner Alone(string save = "progress=1 levelsUnlocked=9")
+		{
+			Go(1, save);
+			var spawner = Level.GetComponent<SCR_enemySpawner>();
+			spawner.@event(0);
+			foreach (var e in Tagged("Enemy")) Object.Destroy(e);
+			Aim(new Vector3(-8, 0, -6));
+			return spawner;
+		}
+
+		/// A robot of that type landed at (5, 0, 0), heading for the dome.
+		static GameObject Robot(SCR_enemySpawner spawner, int type)
+		{
+			var robot = (GameObject)Object.Instantiate(spawner.enemyObj[type], new Vector3(5, 0, 0), Quaternion.identity);
+			robot.GetComponent<SCR_enemy>().startUp(type, spawner.enemyTex[type], Quaternion.Euler(0, 270, 0), new Vector2(9, 6.75f));
+			return robot;
+		}
+
 		[Fact]
 		public void WavesArriveLandOnTheTerrainAndHeadForTheDome()
 		{
@@ -30,15 +49,10 @@ namespace FallenWorld.Tests
 		[Fact]
 		public void EveryKindOfRobotDamagesTheDomeWithItsWeapon()
 		{
-			Go(1);
-			var spawner = Level.GetComponent<SCR_enemySpawner>();
-			spawner.@event(0);
-			foreach (var e in Tagged("Enemy")) Object.Destroy(e);
-			Aim(new Vector3(-8, 0, -6));
+			var spawner = Alone();
 			for (int type = 0; type < 7; type++)
 			{
-				var robot = (GameObject)Object.Instantiate(spawner.enemyObj[type], new Vector3(5, 0, 0), Quaternion.identity);
-				robot.GetComponent<SCR_enemy>().startUp(type, spawner.enemyTex[type], Quaternion.Euler(0, 270, 0), new Vector2(9, 6.75f));
+				var robot = Robot(spawner, type);
 				int hp = Hp(Dome);
 				Until(() => Hp(Dome) < hp, 15);
 				Object.Destroy(robot);
@@ -73,13 +87,8 @@ namespace FallenWorld.Tests
 		[Fact]
 		public void ARobotStruckByItsOwnAirstrikeStaysWhereItStoodAndASlashDefeatsIt()
 		{
-			Go(1, "progress=1 levelsUnlocked=9 difficulty=1");
-			var spawner = Level.GetComponent<SCR_enemySpawner>();
-			spawner.@event(0);
-			foreach (var e in Tagged("Enemy")) Object.Destroy(e);
-			Aim(new Vector3(-8, 0, -6));
-			var robot = (GameObject)Object.Instantiate(spawner.enemyObj[3], new Vector3(5, 0, 0), Quaternion.identity);
-			robot.GetComponent<SCR_enemy>().startUp(3, spawner.enemyTex[3], Quaternion.Euler(0, 270, 0), new Vector2(9, 6.75f));
+			var spawner = Alone("progress=1 levelsUnlocked=9 difficulty=1");
+			var robot = Robot(spawner, 3);
 			int hp = Hp(Dome);
 			Until(() => Hp(Dome) < hp, 15);
 			var stood = robot.transform.position;
