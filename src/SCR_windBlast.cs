@@ -49,7 +49,7 @@ public class SCR_windBlast : MonoBehaviour {
 		if(state == 0 && stateCounter >= 0.15f){
 			state += 1;
 			for(int i=0;i<2;i++){
-				Quaternion rot = new Quaternion(0,0,0,0);
+				Quaternion rot = Quaternion.identity;
 				if(i == 1) rot = Quaternion.Euler(270,0,0);
 				GameObject tirth = (GameObject)Instantiate(windBlastEffectObj[i],new Vector3(transform.position.x,0.075f,transform.position.z),rot);
 				if(i == 0) ((ParticleAnimator)tirth.GetComponent(typeof(ParticleAnimator))).sizeGrow = 28.0f + level*7.25f;

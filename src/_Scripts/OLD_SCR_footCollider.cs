@@ -33,7 +33,7 @@ public class SCR_footCollider : MonoBehaviour {
 	}
 	//emit dust particle
 	public virtual void makeDust ( Vector3 speed ){
-		GameObject tempObj = (GameObject)Object.Instantiate(dustObj, new Vector3(transform.position.x, 0.05f, transform.position.z), new Quaternion(0,0,0,0));
+		GameObject tempObj = (GameObject)Object.Instantiate(dustObj, new Vector3(transform.position.x, 0.05f, transform.position.z), Quaternion.identity);
 		((ParticleEmitter)tempObj.GetComponent(typeof(ParticleEmitter))).worldVelocity = ((ParticleEmitter)tempObj.GetComponent(typeof(ParticleEmitter))).worldVelocity-speed*0.2f;
 	}
 }

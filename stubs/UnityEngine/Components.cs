@@ -81,9 +81,10 @@ namespace UnityEngine
 			var v = new List<Vector3>();
 			var u = new List<Vector2>();
 			var t = new List<int>();
-			foreach (var c in combine)
+			for (int i = 0; i < combine.Length; i++)
 			{
-				if (c.mesh == null) continue;
+				var c = combine[i];
+				if (c.mesh == null) { Console.Error.WriteLine($"Combine mesh instance {i} is null."); continue; }
 				int start = v.Count;
 				v.AddRange(c.mesh.vertices.Select(c.transform.MultiplyPoint3x4));
 				u.AddRange(c.mesh.uv.Length == c.mesh.vertices.Length ? c.mesh.uv : new Vector2[c.mesh.vertices.Length]);

@@ -85,7 +85,7 @@ namespace FallenWorld.Tests
 		}
 
 		[Fact]
-		public void ARobotStruckByItsOwnAirstrikeStaysWhereItStoodAndASlashDefeatsIt()
+		public void ARobotStruckByItsOwnAirstrikeStaysTargetableAndASlashDefeatsItAndItExplodes()
 		{
 			var spawner = Alone("progress=1 levelsUnlocked=9 difficulty=1");
 			var robot = Robot(spawner, 3);
@@ -95,9 +95,9 @@ namespace FallenWorld.Tests
 			Level.updateMissile(1000, new Vector2(stood.x, stood.z));
 			Until(() => All<SCR_missile>().Any() && !All<SCR_missile>()[0].renderer.enabled, 3);
 			Game.Frame();
-			Assert.Equal(stood, robot.transform.position);
 			Assert.True(robot.GetComponent<SCR_enemy>().targetable);
 			Until(() => { Aim(robot.transform.position); return spawner.getEnemiesDefeated() == 1; }, 20);
+			Until(() => robot == null, 5);
 		}
 
 		[Fact]

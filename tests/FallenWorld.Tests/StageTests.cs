@@ -69,6 +69,21 @@ namespace FallenWorld.Tests
 		}
 
 		[Fact]
+		public void AnOrbAnimationWithANegativeSpeedPlaysBackwardsAndStopsOnItsFirstFrame()
+		{
+			Go();
+			var orb = All<SCR_powerOrb>().Single(o => o.renderer.enabled);
+			var anim = orb.GetComponent<SCR_animated>();
+			anim.animSpeed[2] = -20;
+			orb.appear(false);
+			var frames = new System.Collections.Generic.List<int>();
+			Until(() => { frames.Add(anim.frame); return !orb.renderer.enabled; }, 1);
+			Assert.Equal(new[] { 3, 2, 1, 0 }, frames.Distinct());
+			Game.Wait(0.5f);
+			Assert.Equal(0, anim.frame);
+		}
+
+		[Fact]
 		public void EachDefenceIsPlacedForAnOrbAndDoesItsWork()
 		{
 			Go();

@@ -17,7 +17,12 @@ namespace FallenWorld.Tests
 			var generator = GameObject.Find("terrainGenerator").GetComponent<SCR_terrainGenerator>();
 			for (int map = 0; map < 10; map++)
 			{
+				var stderr = System.Console.Error;
+				var errors = new System.IO.StringWriter();
+				System.Console.SetError(errors);
 				generator.generate(map);
+				System.Console.SetError(stderr);
+				Assert.Equal("", errors.ToString()); // every combined piece has its mesh
 				string prefix = "terrain0" + map;
 				var col = Merged(prefix + "_COL");
 				var ground = Merged(prefix + "_ground");

@@ -507,7 +507,7 @@ public class SCR_terrainGenerator : MonoBehaviour
 	
 	private void mergeMesh(GameObject mm, string mergeName)
 	{
-		name = RuntimeServices.op_Addition("MERGED_", mergeName);
+		mm.name = RuntimeServices.op_Addition("MERGED_", mergeName);
 		GameObject[] array = null;
 		array = GameObject.FindGameObjectsWithTag("Finish");
 		CombineInstance[] array2 = new CombineInstance[Extensions.get_length(array)];
@@ -528,6 +528,7 @@ public class SCR_terrainGenerator : MonoBehaviour
 			num++;
 			UnityEngine.Object.Destroy((UnityEngine.Object)array3[num2]);
 		}
+		Array.Resize(ref array2, num);
 		mm.AddComponent(typeof(MeshFilter));
 		((MeshFilter)mm.GetComponent(typeof(MeshFilter))).mesh = new Mesh();
 		((MeshFilter)mm.GetComponent(typeof(MeshFilter))).mesh.CombineMeshes(array2);

@@ -420,8 +420,8 @@ public class SCR_enemy : MonoBehaviour {
 				cu.fire ();
 			}
 			if (type == 2) {
-				actionCounter = 100;
 				cu.setAction (60);
+				actionCounter = 100;
 				cu.playAnim (7);
 			}
 		}
@@ -713,7 +713,7 @@ public class SCR_enemy : MonoBehaviour {
 			if (force > 0) {
 				Vector3 dir = hitOrigin - pos;
 				float length = dir.magnitude;
-				dir /= length;
+				if (length > 0) dir /= length;
 				speed = dir * -force * impactNegate;
 				speed.y = 0;
 				rotSpeed = 340;

@@ -18,6 +18,7 @@ public class  SCR_FPS  :  MonoBehaviour
 	public virtual void Update()
 	{
         //running FPS counter//
+        if (Time.deltaTime == 0) return;
         timeleft -= Time.deltaTime;
         accum += Time.timeScale/Time.deltaTime;
         frames += 1;

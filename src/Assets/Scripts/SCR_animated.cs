@@ -42,22 +42,23 @@ public class  SCR_animated  :  MonoBehaviour
             if (gcd > 1F)
                 gcd = 1F;
             if (gcd < -1F)
-                gcd = 1F;
+                gcd = -1F;
 
             this.frameCounter += gcd;
 
-            if (this.frameCounter >= 1)
+            if (this.frameCounter >= 1 || this.frameCounter < 0)
             {
-                this.frameCounter -= 1;
+                int step = (this.frameCounter < 0) ? -1 : 1;
+                this.frameCounter -= step;
 
-                this.frame++;
-                if (this.frame == this.frameLimit[this.anim])
+                this.frame += step;
+                if (this.frame == this.frameLimit[this.anim] || this.frame < 0)
                 {
                     //LOOP DATA: -1: pause on last frame. 0: start frame. 1+: play that animation. 100: delete when finished//
                     if (this.loop[this.anim] == 100 || this.loop[this.anim] == 101)
                     {
                         if (this.loop[this.anim] == 100)
-                            this.frame = 0;
+                            this.frame = (step > 0) ? 0 : this.frameLimit[this.anim] - 1;
                         else
                         {
                             GameObject main = ((GameObject) GameObject.FindWithTag("Main"));
@@ -69,7 +70,7 @@ public class  SCR_animated  :  MonoBehaviour
                     else
                     {
                         this.animating = false;
-                        this.frame--;
+                        this.frame -= step;
 
                         //special buttons that fade to another level//
                         if ((SCR_powerOrb) base.GetComponent(typeof(SCR_powerOrb)))

@@ -191,9 +191,10 @@ public class SCR_input : MonoBehaviour
         { // Check for touch
           SCR_option op;
           op = (SCR_option) go.GetComponent(typeof(SCR_option));
-          returntype = op.highlight(1, new Vector2(this.mousePoint.x, this.mousePoint.y));
-          if (returntype > 0)
+          int touched = op.highlight(1, new Vector2(this.mousePoint.x, this.mousePoint.y));
+          if (touched > 0)
           { // touch cooldown
+            returntype = touched;
             this.touchCD = 12;
           }
         }

@@ -49,8 +49,6 @@ public class SCR_laser : MonoBehaviour
     this.mother = m;
     this.edge = e;
     this.power = p;
-    this.posOffset = (this.transform.forward * (this.scaleDefault * 0.4f)); // Position of hitbox
-
     Vector3 shotColour;
     shotColour = new Vector3();
     float shotSpark = 0.5f;
@@ -76,6 +74,7 @@ public class SCR_laser : MonoBehaviour
         texId = 1;
         break;
     }
+    this.posOffset = (this.transform.forward * (this.scaleDefault * 0.4f)); // Position of hitbox
 
     this.renderer.material.mainTexture = this.laserTex[texId];
     this.speed = (this.transform.forward * this.moveSpeed);

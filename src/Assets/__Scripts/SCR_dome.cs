@@ -54,7 +54,7 @@ public class SCR_dome : MonoBehaviour
     domeColourDefault[0] = new Vector3(0f, 0.329f, 1f);     // full colour
     domeColourDefault[1] = new Vector3(0f, 0.706f, 1f);     // full colour
     domeColourTarget = domeColourDefault;
-    domeColour = domeColourDefault;
+    domeColour = (Vector3[])domeColourDefault.Clone();
 
     //setup collision ranges
     GetComponent<SCR_defence>().radius = 0.05f * scaleDefault[0];
@@ -231,7 +231,7 @@ public class SCR_dome : MonoBehaviour
       GameObject holder1 = (GameObject)Instantiate(
         explodeObj,
         transform.position,
-        new Quaternion(0f, 0f, 0f, 0f)
+        Quaternion.identity
       );
       holder1.GetComponent<SCR_sound>().playSound(0);
 
@@ -278,7 +278,7 @@ public class SCR_dome : MonoBehaviour
     {
       scale = new float[] { 1f, 1f };
       scaleTarget = new float[] { 1f, 1f };
-      domeColour = domeColourDefault;
+      domeColour = (Vector3[])domeColourDefault.Clone();
       domeColourTarget = domeColourDefault;
       domeAlpha = 1f;
       setAction(0);
