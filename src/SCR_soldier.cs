@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Random = UnityEngine.Random;
-using Boo.Lang;
 
 [Serializable]
 public class SCR_soldier : MonoBehaviour

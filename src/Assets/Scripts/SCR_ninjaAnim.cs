@@ -1,7 +1,5 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class SCR_ninjaAnim : MonoBehaviour
@@ -143,21 +141,21 @@ public class SCR_ninjaAnim : MonoBehaviour
 		string text = "ninja_";
 		animArray = new string[]
 		{
-			RuntimeServices.op_Addition(text, "idle"),
-			RuntimeServices.op_Addition(text, "walk_0"),
-			RuntimeServices.op_Addition(text, "run"),
-			RuntimeServices.op_Addition(text, "skid"),
-			RuntimeServices.op_Addition(text, "slash_1"),
-			RuntimeServices.op_Addition(text, "slash_2"),
-			RuntimeServices.op_Addition(text, "place_1"),
-			RuntimeServices.op_Addition(text, "place_2"),
-			RuntimeServices.op_Addition(text, "windBlast"),
-			RuntimeServices.op_Addition(text, "intro_0"),
-			RuntimeServices.op_Addition(text, "intro_1"),
-			RuntimeServices.op_Addition(text, "pose"),
-			RuntimeServices.op_Addition(text, "lean"),
-			RuntimeServices.op_Addition(text, "walk_1"),
-			RuntimeServices.op_Addition(text, "fall")
+			text + "idle",
+			text + "walk_0",
+			text + "run",
+			text + "skid",
+			text + "slash_1",
+			text + "slash_2",
+			text + "place_1",
+			text + "place_2",
+			text + "windBlast",
+			text + "intro_0",
+			text + "intro_1",
+			text + "pose",
+			text + "lean",
+			text + "walk_1",
+			text + "fall"
 		};
 		cfSpeedArray = new float[]
 		{

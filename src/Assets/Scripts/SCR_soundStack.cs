@@ -1,7 +1,5 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class SCR_soundStack : MonoBehaviour
@@ -18,20 +16,11 @@ public class SCR_soundStack : MonoBehaviour
 	public virtual void playSound(int com)
 	{
 		int index = 0;
-		Transform child = default(Transform);
-		System.Collections.IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(base.transform);
-		while (enumerator.MoveNext())
+		foreach (Transform child in base.transform)
 		{
-			object current = enumerator.Current;
-			if (!(current is Transform))
-			{
-				current = RuntimeServices.Coerce(current, typeof(Transform));
-			}
-			child = (Transform)current;
 			if (index == soundCurrent)
 			{
 				((SCR_sound)child.GetComponent(typeof(SCR_sound))).playSound(com);
-				UnityRuntimeServices.Update(enumerator, child);
 			}
 			index++;
 		}
@@ -45,20 +34,11 @@ public class SCR_soundStack : MonoBehaviour
 	public virtual void playRandom()
 	{
 		int index = 0;
-		Transform child = default(Transform);
-		System.Collections.IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(base.transform);
-		while (enumerator.MoveNext())
+		foreach (Transform child in base.transform)
 		{
-			object current = enumerator.Current;
-			if (!(current is Transform))
-			{
-				current = RuntimeServices.Coerce(current, typeof(Transform));
-			}
-			child = (Transform)current;
 			if (index == soundCurrent)
 			{
 				((SCR_sound)child.GetComponent(typeof(SCR_sound))).playRandom();
-				UnityRuntimeServices.Update(enumerator, child);
 			}
 			index++;
 		}
@@ -72,20 +52,11 @@ public class SCR_soundStack : MonoBehaviour
 	public virtual void playRandomDist(float xx)
 	{
 		int index = 0;
-		Transform child = default(Transform);
-		System.Collections.IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(base.transform);
-		while (enumerator.MoveNext())
+		foreach (Transform child in base.transform)
 		{
-			object current = enumerator.Current;
-			if (!(current is Transform))
-			{
-				current = RuntimeServices.Coerce(current, typeof(Transform));
-			}
-			child = (Transform)current;
 			if (index == soundCurrent)
 			{
 				((SCR_sound)child.GetComponent(typeof(SCR_sound))).playRandomDist(xx);
-				UnityRuntimeServices.Update(enumerator, child);
 			}
 			index++;
 		}
@@ -98,38 +69,20 @@ public class SCR_soundStack : MonoBehaviour
 
 	public virtual void setVolMult(float com)
 	{
-		Transform child = default(Transform);
-		System.Collections.IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(base.transform);
-		while (enumerator.MoveNext())
+		foreach (Transform child in base.transform)
 		{
-			object current = enumerator.Current;
-			if (!(current is Transform))
-			{
-				current = RuntimeServices.Coerce(current, typeof(Transform));
-			}
-			child = (Transform)current;
 			((SCR_sound)child.GetComponent(typeof(SCR_sound))).setVolMult(com);
-			UnityRuntimeServices.Update(enumerator, child);
 		}
 	}
 
 	public virtual void playDist(int com, float xx)
 	{
 		int index = 0;
-		Transform child = default(Transform);
-		System.Collections.IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(base.transform);
-		while (enumerator.MoveNext())
+		foreach (Transform child in base.transform)
 		{
-			object current = enumerator.Current;
-			if (!(current is Transform))
-			{
-				current = RuntimeServices.Coerce(current, typeof(Transform));
-			}
-			child = (Transform)current;
 			if (index == soundCurrent)
 			{
 				((SCR_sound)child.GetComponent(typeof(SCR_sound))).playDist(com, xx);
-				UnityRuntimeServices.Update(enumerator, child);
 			}
 			index++;
 		}
@@ -142,18 +95,9 @@ public class SCR_soundStack : MonoBehaviour
 
 	public virtual void fadeOut(float fs)
 	{
-		Transform child = default(Transform);
-		System.Collections.IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(base.transform);
-		while (enumerator.MoveNext())
+		foreach (Transform child in base.transform)
 		{
-			object current = enumerator.Current;
-			if (!(current is Transform))
-			{
-				current = RuntimeServices.Coerce(current, typeof(Transform));
-			}
-			child = (Transform)current;
 			((SCR_sound)child.GetComponent(typeof(SCR_sound))).fadeOut(fs);
-			UnityRuntimeServices.Update(enumerator, child);
 		}
 	}
 

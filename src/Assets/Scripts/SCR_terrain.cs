@@ -1,7 +1,5 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class SCR_terrain : MonoBehaviour
@@ -23,40 +21,40 @@ public class SCR_terrain : MonoBehaviour
 		string meshPrefix = "terrain";
 		if (com < 10)
 		{
-			resourcePath = RuntimeServices.op_Addition(resourcePath, "0");
-			meshPrefix = RuntimeServices.op_Addition(meshPrefix, "0");
+			resourcePath += "0";
+			meshPrefix += "0";
 		}
-		resourcePath = RuntimeServices.op_Addition(resourcePath, RuntimeServices.op_Addition(com.ToString(), "_"));
-		meshPrefix = RuntimeServices.op_Addition(meshPrefix, RuntimeServices.op_Addition(com.ToString(), "_"));
+		resourcePath += com.ToString() + "_";
+		meshPrefix += com.ToString() + "_";
 		if (com == 0 || com == 1 || com == 8)
 		{
 			skyIndex = 1;
 		}
-		meshSource = (GameObject)Resources.Load(RuntimeServices.op_Addition(resourcePath, "COL"));
-		((MeshCollider)GetComponent(typeof(MeshCollider))).mesh = ((MeshFilter)meshSource.transform.Find(RuntimeServices.op_Addition(meshPrefix, "COL")).GetComponent(typeof(MeshFilter))).mesh;
+		meshSource = (GameObject)Resources.Load(resourcePath + "COL");
+		((MeshCollider)GetComponent(typeof(MeshCollider))).mesh = ((MeshFilter)meshSource.transform.Find(meshPrefix + "COL").GetComponent(typeof(MeshFilter))).mesh;
 		Transform edge = base.transform.Find("edge");
 		if ((bool)((SCR_levelSetup)controller.GetComponent(typeof(SCR_levelSetup))).edgeTex[com])
 		{
-			meshSource = (GameObject)Resources.Load(RuntimeServices.op_Addition(resourcePath, "edge"));
-			((MeshFilter)edge.GetComponent(typeof(MeshFilter))).mesh = ((MeshFilter)meshSource.transform.Find(RuntimeServices.op_Addition(meshPrefix, "edge")).GetComponent(typeof(MeshFilter))).mesh;
+			meshSource = (GameObject)Resources.Load(resourcePath + "edge");
+			((MeshFilter)edge.GetComponent(typeof(MeshFilter))).mesh = ((MeshFilter)meshSource.transform.Find(meshPrefix + "edge").GetComponent(typeof(MeshFilter))).mesh;
 			edge.renderer.material.mainTexture = ((SCR_levelSetup)controller.GetComponent(typeof(SCR_levelSetup))).edgeTex[com];
 		}
 		Transform ground = base.transform.Find("ground");
-		meshSource = (GameObject)Resources.Load(RuntimeServices.op_Addition(resourcePath, "ground"));
-		((MeshFilter)ground.GetComponent(typeof(MeshFilter))).mesh = ((MeshFilter)meshSource.transform.Find(RuntimeServices.op_Addition(meshPrefix, "ground")).GetComponent(typeof(MeshFilter))).mesh;
+		meshSource = (GameObject)Resources.Load(resourcePath + "ground");
+		((MeshFilter)ground.GetComponent(typeof(MeshFilter))).mesh = ((MeshFilter)meshSource.transform.Find(meshPrefix + "ground").GetComponent(typeof(MeshFilter))).mesh;
 		ground.renderer.material.mainTexture = ((SCR_levelSetup)controller.GetComponent(typeof(SCR_levelSetup))).groundTex[com];
 		Transform elevated = base.transform.Find("elevated");
 		if ((bool)((SCR_levelSetup)controller.GetComponent(typeof(SCR_levelSetup))).elevatedTex[com])
 		{
-			meshSource = (GameObject)Resources.Load(RuntimeServices.op_Addition(resourcePath, "elevated"));
-			((MeshFilter)elevated.GetComponent(typeof(MeshFilter))).mesh = ((MeshFilter)meshSource.transform.Find(RuntimeServices.op_Addition(meshPrefix, "elevated")).GetComponent(typeof(MeshFilter))).mesh;
+			meshSource = (GameObject)Resources.Load(resourcePath + "elevated");
+			((MeshFilter)elevated.GetComponent(typeof(MeshFilter))).mesh = ((MeshFilter)meshSource.transform.Find(meshPrefix + "elevated").GetComponent(typeof(MeshFilter))).mesh;
 			elevated.renderer.material.mainTexture = ((SCR_levelSetup)controller.GetComponent(typeof(SCR_levelSetup))).elevatedTex[com];
 		}
 		Transform road = base.transform.Find("road");
 		if ((bool)((SCR_levelSetup)controller.GetComponent(typeof(SCR_levelSetup))).roadTex[com])
 		{
-			meshSource = (GameObject)Resources.Load(RuntimeServices.op_Addition(resourcePath, "road"));
-			((MeshFilter)road.GetComponent(typeof(MeshFilter))).mesh = ((MeshFilter)meshSource.transform.Find(RuntimeServices.op_Addition(meshPrefix, "road")).GetComponent(typeof(MeshFilter))).mesh;
+			meshSource = (GameObject)Resources.Load(resourcePath + "road");
+			((MeshFilter)road.GetComponent(typeof(MeshFilter))).mesh = ((MeshFilter)meshSource.transform.Find(meshPrefix + "road").GetComponent(typeof(MeshFilter))).mesh;
 			road.renderer.material.mainTexture = ((SCR_levelSetup)controller.GetComponent(typeof(SCR_levelSetup))).roadTex[com];
 			float roadHeight = 0.005f;
 			Vector3 position = road.transform.position;
@@ -64,8 +62,8 @@ public class SCR_terrain : MonoBehaviour
 			road.transform.position = position;
 		}
 		Transform shadow = base.transform.Find("shadow");
-		meshSource = (GameObject)Resources.Load(RuntimeServices.op_Addition(resourcePath, "shadow"));
-		((MeshFilter)shadow.GetComponent(typeof(MeshFilter))).mesh = ((MeshFilter)meshSource.transform.Find(RuntimeServices.op_Addition(meshPrefix, "shadow")).GetComponent(typeof(MeshFilter))).mesh;
+		meshSource = (GameObject)Resources.Load(resourcePath + "shadow");
+		((MeshFilter)shadow.GetComponent(typeof(MeshFilter))).mesh = ((MeshFilter)meshSource.transform.Find(meshPrefix + "shadow").GetComponent(typeof(MeshFilter))).mesh;
 		float shadowHeight = 0.0075f;
 		Vector3 position2 = shadow.transform.position;
 		position2.y = shadowHeight;
@@ -74,8 +72,8 @@ public class SCR_terrain : MonoBehaviour
 		Transform block = base.transform.Find("block");
 		if ((bool)((SCR_levelSetup)controller.GetComponent(typeof(SCR_levelSetup))).blockTex[com])
 		{
-			meshSource = (GameObject)Resources.Load(RuntimeServices.op_Addition(resourcePath, "block"));
-			((MeshFilter)block.GetComponent(typeof(MeshFilter))).mesh = ((MeshFilter)meshSource.transform.Find(RuntimeServices.op_Addition(meshPrefix, "block")).GetComponent(typeof(MeshFilter))).mesh;
+			meshSource = (GameObject)Resources.Load(resourcePath + "block");
+			((MeshFilter)block.GetComponent(typeof(MeshFilter))).mesh = ((MeshFilter)meshSource.transform.Find(meshPrefix + "block").GetComponent(typeof(MeshFilter))).mesh;
 			block.renderer.material.mainTexture = ((SCR_levelSetup)controller.GetComponent(typeof(SCR_levelSetup))).blockTex[com];
 			if (com == 9)
 			{

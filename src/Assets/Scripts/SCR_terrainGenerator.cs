@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 
 [Serializable]
 public class SCR_terrainGenerator : MonoBehaviour
@@ -60,7 +58,7 @@ public class SCR_terrainGenerator : MonoBehaviour
 		}
 		int[] obj = ((SCR_mapData)GetComponent(typeof(SCR_mapData))).mapSize;
 		int[] obj2 = ((SCR_mapData)GetComponent(typeof(SCR_mapData))).tileType0;
-		int[] array = new int[Extensions.get_length(obj2)];
+		int[] array = new int[obj2.Length];
 		float num5 = obj[0];
 		float num6 = obj[1];
 		Vector3 vector = new Vector3((float)((float)num5 * -0.5 + 0.5), (float)0, (float)((float)num6 * 0.5 - 0.5));
@@ -328,49 +326,49 @@ public class SCR_terrainGenerator : MonoBehaviour
 			string text = "terrain";
 			if (com < 10)
 			{
-				text = RuntimeServices.op_Addition(text, "0");
+				text += "0";
 			}
-			text = RuntimeServices.op_Addition(text, com.ToString());
+			text += com.ToString();
 			MeshFilter meshFilter = null;
 			if (num11 == 0)
 			{
-				text = RuntimeServices.op_Addition(text, "_COL");
+				text += "_COL";
 				meshFilter = gameObject9.GetComponent(typeof(MeshFilter)) as MeshFilter;
 				gameObject9.name = text;
 			}
 			if (num11 == 1 && flag2)
 			{
-				text = RuntimeServices.op_Addition(text, "_edge");
+				text += "_edge";
 				meshFilter = gameObject10.GetComponent(typeof(MeshFilter)) as MeshFilter;
 				gameObject10.name = text;
 			}
 			if (num11 == 2)
 			{
-				text = RuntimeServices.op_Addition(text, "_ground");
+				text += "_ground";
 				meshFilter = gameObject11.GetComponent(typeof(MeshFilter)) as MeshFilter;
 				gameObject11.name = text;
 			}
 			if (num11 == 3)
 			{
-				text = RuntimeServices.op_Addition(text, "_elevated");
+				text += "_elevated";
 				meshFilter = gameObject12.GetComponent(typeof(MeshFilter)) as MeshFilter;
 				gameObject12.name = text;
 			}
 			if (num11 == 4)
 			{
-				text = RuntimeServices.op_Addition(text, "_shadow");
+				text += "_shadow";
 				meshFilter = gameObject14.GetComponent(typeof(MeshFilter)) as MeshFilter;
 				gameObject14.name = text;
 			}
 			if (num11 == 5 && flag3)
 			{
-				text = RuntimeServices.op_Addition(text, "_road");
+				text += "_road";
 				meshFilter = gameObject13.GetComponent(typeof(MeshFilter)) as MeshFilter;
 				gameObject13.name = text;
 			}
 			if (num11 == 6 && flag)
 			{
-				text = RuntimeServices.op_Addition(text, "_block");
+				text += "_block";
 				meshFilter = gameObject15.GetComponent(typeof(MeshFilter)) as MeshFilter;
 				gameObject15.name = text;
 			}
@@ -507,10 +505,10 @@ public class SCR_terrainGenerator : MonoBehaviour
 	
 	private void mergeMesh(GameObject mm, string mergeName)
 	{
-		mm.name = RuntimeServices.op_Addition("MERGED_", mergeName);
+		mm.name = "MERGED_" + mergeName;
 		GameObject[] array = null;
 		array = GameObject.FindGameObjectsWithTag("Finish");
-		CombineInstance[] array2 = new CombineInstance[Extensions.get_length(array)];
+		CombineInstance[] array2 = new CombineInstance[array.Length];
 		int num = 0;
 		GameObject[] array3 = array;
 		int num2 = 0;
