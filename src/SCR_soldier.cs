@@ -44,9 +44,9 @@ public class SCR_soldier : MonoBehaviour
 
 	public virtual void Awake ()
 	{
-		GameObject FindWithTag = GameObject.FindWithTag ("GameController");
-		lControl = (SCR_level)FindWithTag.GetComponent (typeof(SCR_level));
-		spawner = (SCR_enemySpawner)FindWithTag.GetComponent (typeof(SCR_enemySpawner));
+		GameObject gameController = GameObject.FindWithTag ("GameController");
+		lControl = (SCR_level)gameController.GetComponent (typeof(SCR_level));
+		spawner = (SCR_enemySpawner)gameController.GetComponent (typeof(SCR_enemySpawner));
 		defence = (SCR_defence)GetComponent (typeof(SCR_defence));
 		iOS = ((SCR_main)GameObject.FindWithTag ("Main").GetComponent (typeof(SCR_main))).iOS;
 		mesh = transform.Find ("MESH_body");
@@ -64,69 +64,62 @@ public class SCR_soldier : MonoBehaviour
 
 	public virtual void startUp (Vector2 e)
 {
-		SCR_soldier cc = this;
 edge = e;
 fallSpeed = new float[] { 0, 30 };
 range = new float[] { 6, 7.5f };
-GameObject gameObject;
-float num = 1.7f;
-Vector3 vector = transform.position;
-float y;
-vector.y = y = num;
-Vector3 position;
-transform.position = position = vector;
+Vector3 position = transform.position;
+position.y = 1.7f;
+transform.position = position;
 if (!iOS) {
 mesh.renderer.material = alphaMat;
-cc.updateDisplay (0);
+updateDisplay (0);
 				} else
 					mesh.renderer.enabled = false;
 defence.pos = new Vector3 (transform.position.x, 0, transform.position.z);
-gameObject = (GameObject)UnityEngine.Object.Instantiate (((SCR_defenceSetup)GetComponent (typeof(SCR_defenceSetup))).spawnEffectObj, new Vector3 (transform.position.x, 3.15f, transform.position.z), new Quaternion (0, 0, 0, 0));
+UnityEngine.Object.Instantiate (((SCR_defenceSetup)GetComponent (typeof(SCR_defenceSetup))).spawnEffectObj, new Vector3 (transform.position.x, 3.15f, transform.position.z), new Quaternion (0, 0, 0, 0));
 ((SCR_sound)GetComponent (typeof(SCR_sound))).playDist (0, transform.position.x);
-cc.playAnim (10);
+playAnim (10);
 }
 
 	public virtual void Update ()
 	{
-		SCR_soldier af = this;
-af.updateAction ();
-if (action >= 60) af.updateCutScene ();
+updateAction ();
+if (action >= 60) updateCutScene ();
 if (target) {
-			Vector3 vector = new Vector3 (target.pos.x, 0, target.pos.z) - new Vector3 (transform.position.x, 0, transform.position.z);
-			rotTarget = Quaternion.LookRotation (vector);
-			float num = Vector2.Distance (new Vector2 (target.pos.x, target.pos.z), new Vector2 (transform.position.x, transform.position.z));
-			if (num > range [1]||!target.targetable) {
+			Vector3 offset = new Vector3 (target.pos.x, 0, target.pos.z) - new Vector3 (transform.position.x, 0, transform.position.z);
+			rotTarget = Quaternion.LookRotation (offset);
+			float dist = Vector2.Distance (new Vector2 (target.pos.x, target.pos.z), new Vector2 (transform.position.x, transform.position.z));
+			if (dist > range [1]||!target.targetable) {
 target = null;
-if (action == 1) af.setAction (0);
+if (action == 1) setAction (0);
 				}
 		}
 		transform.rotation = Quaternion.Slerp (transform.rotation, rotTarget, Time.deltaTime * 5);
-if (gunShot) af.updateGunShot ();
+if (gunShot) updateGunShot ();
 if (shade) ((SCR_shadow)shade.GetComponent (typeof(SCR_shadow))).updatePos (new Vector2 (central.transform.position.x, central.transform.position.z));
 	}
 
 	private void setAction (int com)
 	{
-		SCR_soldier a = this;
 		action = com;
 		actionCounter = 0;
 		if (action == 0) {
-			a.playAnim (0);
+			playAnim (0);
 			actionLimit = Random.Range (1.65f, 2);
 		}
 		if (action == 1) {
-			a.playAnim (1);
+			playAnim (1);
 			actionLimit = Random.Range (0.9f, 1.1f);
 		}
 		if (action == 10) {
 			target = null;
-			a.playAnim (3);
+			playAnim (3);
 		}
 		if (action == 15) {
 			target = null;
 			defence.alive = false;
 			rotTarget = transform.rotation;
-			a.playAnim (8);
+			playAnim (8);
 			
 		}
 	}
@@ -139,52 +132,51 @@ if (shade) ((SCR_shadow)shade.GetComponent (typeof(SCR_shadow))).updatePos (new 
 
 	private void updateAction ()
 {
-		SCR_soldier dt = this;
 actionCounter += Time.deltaTime;
 if (action == 0 && actionCounter >= actionLimit) {
-dt.findTarget ();
+findTarget ();
 if (target == null)
-dt.setAction (0);
+setAction (0);
 				else
-					dt.setAction (1);
+					setAction (1);
 		}
 if (action == 1 && actionCounter >= actionLimit) {
 shotTotal = 4;
 shotCD = 0;
-dt.playAnim (2);
-float num = Random.Range (0f, 100f);
-if (!(num < 50))
+playAnim (2);
+float roll = Random.Range (0f, 100f);
+if (!(roll < 50))
 					shotSndSlot = 1;
 				else
 					shotSndSlot = 0;
-dt.actionNext ();
+actionNext ();
 		}
-UnityEngine.GameObject gameObject;
+UnityEngine.GameObject shot;
 if (action == 2) {
 shotCD -= Time.deltaTime;
 if (!(shotCD > 0)) {
 					shotCD = 0.1f;
 shotTotal--;
 if (shotTotal == 3) {
-gameObject = (GameObject)UnityEngine.Object.Instantiate (gunShotObj, Vector3.zero, Quaternion.identity);
-gunShot = (SCR_gunShot)gameObject.GetComponent (typeof(SCR_gunShot));
-dt.updateGunShot ();
+shot = (GameObject)UnityEngine.Object.Instantiate (gunShotObj, Vector3.zero, Quaternion.identity);
+gunShot = (SCR_gunShot)shot.GetComponent (typeof(SCR_gunShot));
+updateGunShot ();
 					}
-if (target) dt.hitTarget ();
+if (target) hitTarget ();
 muzzleSound.playDist (shotSndSlot, muzzleFlare.transform.position.x);
 					if (shotTotal == 0) {
-dt.playAnim (1);
-dt.actionNext ();
+playAnim (1);
+actionNext ();
 					}
 				}
 			}
 if (action == 3 && (!injured && actionCounter >= 0.25f|| injured && actionCounter >= 0.6f)) {
 target = null;
-dt.setAction (0);
+setAction (0);
 		}
 if (action == 10 && actionCounter >= 0.4f) {
 mesh.renderer.material.mainTexture = lControl.soldierTex [0];
-dt.setAction (0);
+setAction (0);
 actionCounter = actionLimit * 0.875f;
 		}
 if (action == 15 && actionCounter >= 0.35f) {
@@ -192,32 +184,26 @@ spawner.createImpact (1, 1f, new Vector3 (central.transform.position.x, transfor
 				action++;
 		}
 if (action == 16 && actionCounter >= 0.6f) {
-dt.playAnim (9);
-dt.actionNext ();
+playAnim (9);
+actionNext ();
 		}
 if (action == 17 && actionCounter >= 1.25f) {
 pos = transform.position;
 if (shade) ((SCR_shadow)shade.GetComponent (typeof(SCR_shadow))).fadeOut ();
-dt.actionNext ();
+actionNext ();
 		}
 if (action == 18) {
 pos.y = pos.y - Time.deltaTime * 0.35f;
 ((SCR_shaker)GetComponent (typeof(SCR_shaker))).shake (.3f);
 transform.position = pos;
-float num2 = transform.position.x + ((SCR_shaker)GetComponent (typeof(SCR_shaker))).shakeOffset.x;
-Vector3 vector = transform.position;
-float num3;
-vector.x = num3 = num2;
-Vector3 position;
-transform.position = position = vector;
-float num4 = transform.position.z + ((SCR_shaker)GetComponent (typeof(SCR_shaker))).shakeOffset.z;
-Vector3 vector2 = transform.position;
-float num5;
-vector2.z = num5 = num4;
-Vector3 position2;
-transform.position = position2 = vector2;
+Vector3 position = transform.position;
+position.x = transform.position.x + ((SCR_shaker)GetComponent (typeof(SCR_shaker))).shakeOffset.x;
+transform.position = position;
+position = transform.position;
+position.z = transform.position.z + ((SCR_shaker)GetComponent (typeof(SCR_shaker))).shakeOffset.z;
+transform.position = position;
 colour = Mathf.MoveTowards (colour, 0, Time.deltaTime * 0.5f);
-dt.updateDisplay (1);
+updateDisplay (1);
 				if (pos.y <= -0.6f) {
 ((SCR_main)GameObject.FindWithTag ("Main").GetComponent (typeof(SCR_main))).destroyObj (this.gameObject);
 ((SCR_shaker)GetComponent (typeof(SCR_shaker))).kill ();
@@ -233,7 +219,7 @@ shade = (GameObject)UnityEngine.Object.Instantiate (((SCR_main)GameObject.FindWi
 ((SCR_shadow)shade.GetComponent (typeof(SCR_shadow))).updatePos (new Vector2 (central.transform.position.x, central.transform.position.z));
 }
 fallSpeed [0] = -0.2f;
-dt.actionNext ();
+actionNext ();
 				}
 if (action == 21 && alpha < 1) {
 alpha += Time.deltaTime * 1f;
@@ -244,38 +230,32 @@ else mesh.renderer.enabled = true;
 mesh.renderer.material.mainTexture = ((SCR_defenceSetup)GetComponent (typeof(SCR_defenceSetup))).defenceTex;
 ((SCR_flasher)mesh.GetComponent (typeof(SCR_flasher))).flash (1, 3);
 UnityEngine.Object.Destroy (GetComponent (typeof(SCR_defenceSetup)));
-dt.updateDisplay (1);
-dt.actionNext ();
-} else if (!iOS) dt.updateDisplay (0);
+updateDisplay (1);
+actionNext ();
+} else if (!iOS) updateDisplay (0);
 }
 if (action == 21 || action == 22) {
-float num6 = transform.position.y + fallSpeed [0] * Time.deltaTime;
-Vector3 vector3 = transform.position;
-float num7;
-vector3.y = num7 = num6;
-Vector3 position3;
-transform.position = position3 = vector3;
+Vector3 position = transform.position;
+position.y = transform.position.y + fallSpeed [0] * Time.deltaTime;
+transform.position = position;
 }
 			if (action == 22) {
 colour = Mathf.MoveTowards (colour, 0.5f, Time.deltaTime * 2);
 fallSpeed [0] = fallSpeed [0] - fallSpeed [1] * Time.deltaTime;
 if (!(transform.position.y > 0)) {
 spawner.createImpact (0, 1f, new Vector3 (central.transform.position.x, transform.position.y, central.transform.position.z));
-float num8 = 0;
-Vector3 vector4 = transform.position;
-float num9;
-vector4.y = num9 = num8;
-Vector3 position4;
-transform.position = position4 = vector4;
+Vector3 position = transform.position;
+position.y = 0;
+transform.position = position;
 colour = 0.5f;
-dt.playAnim (11);
-					dt.actionNext ();
+playAnim (11);
+					actionNext ();
 				}
-dt.updateDisplay (1);
+updateDisplay (1);
 			}
 if (action == 23 && actionCounter >= 0.45f) {
 ((SCR_enemyTarget)GetComponent (typeof(SCR_enemyTarget))).targetable = true;
-dt.setAction (0);
+setAction (0);
 				actionCounter = 100;
 			}
 		}
@@ -283,30 +263,25 @@ dt.setAction (0);
 
 	private void findTarget ()
 	{
-		GameObject[] array = null;
-		array = GameObject.FindGameObjectsWithTag ("Enemy");
-		if (array.Length > 0) {
-			float num = float.PositiveInfinity;
-			float num2;
-			Vector3 vector;
-			float num3;
-			GameObject[] array2 = array;
-			int num4 = 0;
-			if (num4 < array2.Length)
-				do {
-					if (((SCR_enemy)array2 [num4].GetComponent (typeof(SCR_enemy))).targetable) {
-					num2 = Vector2.Distance (new Vector2 (array2 [num4].transform.position.x, array2 [num4].transform.position.z), new Vector2 (transform.position.x, transform.position.z));
-					if (!(num2 > range [0] + ((SCR_enemy)array2 [num4].GetComponent (typeof(SCR_enemy))).hitRadius)) {
-						vector = new Vector3 (array2 [num4].transform.position.x, 0, array2 [num4].transform.position.z) - new Vector3 (transform.position.x, 0, transform.position.z);
-						num3 = vector.sqrMagnitude;
-						if (!(num3 >= num)) {
-										target = (SCR_enemy)array2 [num4].GetComponent (typeof(SCR_enemy));
-										num = num3;
+		GameObject[] enemies = GameObject.FindGameObjectsWithTag ("Enemy");
+		if (enemies.Length > 0) {
+			float leastDist = float.PositiveInfinity;
+			float dist;
+			Vector3 offset;
+			float sqrDist;
+			foreach (GameObject enemy in enemies) {
+					if (((SCR_enemy)enemy.GetComponent (typeof(SCR_enemy))).targetable) {
+					dist = Vector2.Distance (new Vector2 (enemy.transform.position.x, enemy.transform.position.z), new Vector2 (transform.position.x, transform.position.z));
+					if (!(dist > range [0] + ((SCR_enemy)enemy.GetComponent (typeof(SCR_enemy))).hitRadius)) {
+						offset = new Vector3 (enemy.transform.position.x, 0, enemy.transform.position.z) - new Vector3 (transform.position.x, 0, transform.position.z);
+						sqrDist = offset.sqrMagnitude;
+						if (!(sqrDist >= leastDist)) {
+										target = (SCR_enemy)enemy.GetComponent (typeof(SCR_enemy));
+										leastDist = sqrDist;
 									}
 							}
 					}
-					num4++;
-				} while (num4 < array2.Length);
+				}
 		}
 	}
 
@@ -326,14 +301,14 @@ gunShot.updatePos (muzzleFlare.transform.position, targetPos);
 			newAnim += 4;
 if (gunShot) gunShot.kill ();
 anim = newAnim;
-float num = cfSpeedArray [anim];
+float fadeTime = cfSpeedArray [anim];
 if (anim == 3 || anim == 7)
 animation.Rewind (animArray [anim]);
-if (num == 0) {
+if (fadeTime == 0) {
 animation.Rewind (animArray [anim]);
 animation.Play (animArray [anim]);
 		} else
-			animation.CrossFade (animArray [anim], num);
+			animation.CrossFade (animArray [anim], fadeTime);
 	}
 
 	private void updateDisplay (int com)
@@ -346,94 +321,87 @@ animation.Play (animArray [anim]);
 
 	public virtual void hit (Vector3 hitOrigin)
 	{
-		SCR_soldier i = this;
-		i.setAction (10);
-		Vector3 vector = new Vector3 (hitOrigin.x, 0, hitOrigin.z) - new Vector3 (transform.position.x, 0, transform.position.z);
-		rotTarget = Quaternion.LookRotation (vector);
+		setAction (10);
+		Vector3 offset = new Vector3 (hitOrigin.x, 0, hitOrigin.z) - new Vector3 (transform.position.x, 0, transform.position.z);
+		rotTarget = Quaternion.LookRotation (offset);
 		mesh.renderer.material.mainTexture = lControl.soldierTex [1];
 		((SCR_flasher)mesh.GetComponent (typeof(SCR_flasher))).flash (0, 2);
 	}
 
 	public virtual void @event (int com)
 	{
-		SCR_soldier a = this;
 		if (com == 0)
 			injured = true;
 		if (com == 1) {
 			lControl.soldierKilled ();
 			mesh.renderer.material.mainTexture = lControl.soldierTex [1];
 			((SCR_flasher)mesh.GetComponent (typeof(SCR_flasher))).flash (0, 4);
-			a.setAction (15);
+			setAction (15);
 		}
 	}
 
 	public virtual void cutsceneEvent (int com)
 {
-		SCR_soldier a = this;
 if (com == 0) {
 cutscene = (SCR_cutscene)GameObject.FindWithTag ("GameController").GetComponent (typeof(SCR_cutscene));
-a.setAction (60);
-a.playAnim (12);
+setAction (60);
+playAnim (12);
 transform.position = new Vector3 (0.8f, 0, -3.62f);
 mesh.renderer.material.mainTexture = ((SCR_defenceSetup)GetComponent (typeof(SCR_defenceSetup))).defenceTex;
 		}
 if (com == 1)
-a.setAction (70);
+setAction (70);
 if (com == 2) {
-a.playAnim (12);
-a.setAction (75);
+playAnim (12);
+setAction (75);
 rotTarget = Quaternion.Euler (0, 314.1f, 0);
 transform.rotation = rotTarget;
 		}
 if (com == 3)
-a.playAnim (16);
+playAnim (16);
 	}
 
 	private void updateCutScene ()
 	{
-		SCR_soldier r = this;
 		if (action == 60 && actionCounter >= 0.85f) {
 cutscene.@event (0);
-r.playAnim (17);
-r.actionNext ();
+playAnim (17);
+actionNext ();
 		}
 if (action == 61) {
 transform.position = transform.position + transform.forward * Time.deltaTime * 1;
 if (transform.position.z > -1.34f) {
-float num = -1.34f;
-Vector3 vector = transform.position;
-float num2;
-vector.z = num2 = num;
-Vector3 position;
-transform.position = position = vector;
-r.playAnim (12);
-r.actionNext ();
+Vector3 position = transform.position;
+position.z = -1.34f;
+transform.position = position;
+playAnim (12);
+actionNext ();
 			}
 		}
 		if (action == 62 && actionCounter >= 0.25f) {
-r.playAnim (13);
+playAnim (13);
 cutscene.@event (1);
-r.actionNext ();
+actionNext ();
 		}
 		if (action == 63 && actionCounter >= 0.9f) {
-r.playAnim (14);
-r.actionNext ();
+playAnim (14);
+actionNext ();
 		}
 		if (action == 70 && actionCounter >= 0.5f) {
 transform.position = new Vector3 (2.02f, 0, -0.57f);
 rotTarget = Quaternion.Euler (0, 337.51f, 0);
 transform.rotation = rotTarget;
-r.actionNext ();
+actionNext ();
 		}
 		if (action == 71 && actionCounter > 1.6f)
-				r.playAnim (15);
+				playAnim (15);
 		if (action == 75 && actionCounter >= 0.2f) {
-r.playAnim (13);
-r.actionNext ();
+playAnim (13);
+actionNext ();
 		}
 		if (action == 76 && actionCounter >= 0.9f) {
-r.playAnim (14);
-r.actionNext ();
+playAnim (14);
+actionNext ();
 		}
 	}
 
