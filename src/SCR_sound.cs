@@ -26,8 +26,7 @@ public class SCR_sound : MonoBehaviour
 	
 	public virtual void Awake ()
 	{
-		SCR_sound a = this;
-		if (!main) a.findMain ();
+		if (!main) findMain ();
 		cam = GameObject.FindWithTag ("MainCamera");
 	}
 
@@ -42,34 +41,30 @@ public class SCR_sound : MonoBehaviour
 
 	public virtual void Update ()
 	{
-		SCR_sound a = this;
 		if (pitchChanger && Time.timeScale != tsPrevious && Time.timeScale != 0) {
 			tsPrevious = Time.timeScale;
 			pitchCurrent = Time.timeScale * 0.5f + 0.5f;
 			audio.pitch = pitchCurrent * pitchMult;
 		}
 		if (vol != volTarget)
-			a.updateVol ();
+			updateVol ();
 	}
 
 	private void updateVol ()
 	{
-		SCR_sound a = this;
 		vol = Mathf.MoveTowards (vol, volTarget, Time.deltaTime * fadeSpeed);
-		a.setVol ();
+		setVol ();
 	}
 
 	public virtual void playRandom ()
 	{
-		int num = Random.Range (0, fx.Length);
-		fxCurrent = num;
+		fxCurrent = Random.Range (0, fx.Length);
 		playSound (fxCurrent);
 	}
 
 	public virtual void playRandomDist (float xx)
 	{
-		int num = Random.Range (0, fx.Length);
-		fxCurrent = num;
+		fxCurrent = Random.Range (0, fx.Length);
 		playDist (fxCurrent, xx);
 	}
 
@@ -83,8 +78,7 @@ public class SCR_sound : MonoBehaviour
 
 	public virtual void playSound (int fxSlot)
 	{
-		SCR_sound a = this;
-		if (!main) a.findMain ();
+		if (!main) findMain ();
 		if (main.fxOn) {
 			vol = 1;
 			volTarget = 1;
@@ -93,7 +87,7 @@ public class SCR_sound : MonoBehaviour
 				audio.pitch = pitchCurrent * pitchMult;
 			}
 			audio.clip = fx [fxSlot];
-			a.setVol ();
+			setVol ();
 			audio.Play ();
 		}
 	}
@@ -114,23 +108,20 @@ public class SCR_sound : MonoBehaviour
 
 	public virtual void updateDist (float xx)
 	{
-		SCR_sound a = this;
 		volDist = ((SCR_cam)cam.GetComponent (typeof(SCR_cam))).getVolDist (xx);
-		a.setVol ();
+		setVol ();
 	}
 
 	public virtual void fadeOut (float fs)
 	{
-		SCR_sound a = this;
 		fadeSpeed = fs;
 		volTarget = 0;
-		a.updateVol ();
+		updateVol ();
 	}
 
 	public virtual void setVolMult (float com)
 	{
-		SCR_sound a = this;
 		volMult = com;
-		a.setVol ();
+		setVol ();
 	}
 }

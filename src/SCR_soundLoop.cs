@@ -23,23 +23,19 @@ public class SCR_soundLoop : MonoBehaviour
 		main = GameObject.FindWithTag ("Main");
 		cam = GameObject.FindWithTag ("MainCamera").transform;
 		snd = new Transform[] { transform.Find ("fx0"), transform.Find ("fx1") };
-		int num = 1;
-		float[] array =new float[num];
-		float[] array2 =new float[num];
-		array = new float[] { 0.5f };
-		array2 = new float[] { 1 };
-		duration = array [com];
-		volBase = array2 [com];
+		float[] durations = new float[] { 0.5f };
+		float[] volumes = new float[] { 1 };
+		duration = durations [com];
+		volBase = volumes [com];
 	}
 
 	public virtual void playSound ()
 	{
-		SCR_soundLoop a = this;
 		if (((SCR_main)main.GetComponent (typeof(SCR_main))).fxOn) {
 			volFadeTarget = 1;
 			volFade = 1;
-			a.updateDist ();
-			a.updateVol ();
+			updateDist ();
+			updateVol ();
 			if (!playing) {
 				playing = true;
 				slot = 0;
@@ -51,7 +47,6 @@ public class SCR_soundLoop : MonoBehaviour
 
 	public virtual void Update ()
 	{
-		SCR_soundLoop a = this;
 		if (playing) {
 			counter += Time.deltaTime;
 			if (counter >= duration) {
@@ -61,7 +56,7 @@ public class SCR_soundLoop : MonoBehaviour
 					slot = 0;
 				snd [slot].audio.Play ();
 			}
-			a.updateDist ();
+			updateDist ();
 			if (volFade != volFadeTarget) {
 				volFade = Mathf.MoveTowards (volFade, volFadeTarget, Time.deltaTime * volFadeSpeed);
 				if (volFadeTarget == 0 && volFade == 0) {
@@ -70,7 +65,7 @@ public class SCR_soundLoop : MonoBehaviour
 					snd [1].audio.Stop ();
 				}
 			}
-			a.updateVol ();
+			updateVol ();
 		}
 	}
 
@@ -81,9 +76,9 @@ public class SCR_soundLoop : MonoBehaviour
 
 	private void updateVol ()
 	{
-		float num = volBase * volDist.x * volFade;
-		snd [0].audio.volume = num;
-		snd [1].audio.volume = num;
+		float volume = volBase * volDist.x * volFade;
+		snd [0].audio.volume = volume;
+		snd [1].audio.volume = volume;
 		snd [0].audio.pan = volDist.y;
 		snd [1].audio.pan = volDist.y;
 	}

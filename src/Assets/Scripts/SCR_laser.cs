@@ -122,15 +122,13 @@ public class SCR_laser : MonoBehaviour
 
   private void updateCollision()
   { // Checks for collision with different types of target
-    SCR_laser cp = this;
-    GameObject[] obj = null;
     // Set the type of objects to target
     // Gather objects with 'target' tag field
-    obj = GameObject.FindGameObjectsWithTag(this.targetStr);
-    if (obj.Length > 0)
+    GameObject[] targets = GameObject.FindGameObjectsWithTag(this.targetStr);
+    if (targets.Length > 0)
     { // Check distance from each object
-      float distCheck = new float();
-      foreach (GameObject go in obj)
+      float distCheck = 0f;
+      foreach (GameObject go in targets)
       {
         if (this.alive)
         { // still alive, check for collision
@@ -144,7 +142,7 @@ public class SCR_laser : MonoBehaviour
               // Move the target to the closest impact to the shot to fix desync
               this.transform.position = new Vector3(go.transform.position.x, this.transform.position.y, go.transform.position.z);
               this.transform.position -= (this.posOffset + (this.transform.forward * enemy.hitRadius));
-              cp.kill();
+              kill();
             }
           }
           if ((this.type == 1) || (this.type == 2))
@@ -160,7 +158,7 @@ public class SCR_laser : MonoBehaviour
                 // Move the target to the closest impact to the shot to fix desync
                 this.transform.position = new Vector3(go.transform.position.x, this.transform.position.y, go.transform.position.z);
                 this.transform.position -= (this.posOffset + (this.transform.forward * ((SCR_defence) go.GetComponent(typeof(SCR_defence))).radius));
-                cp.kill();
+                kill();
               }
             }
           }
@@ -169,12 +167,11 @@ public class SCR_laser : MonoBehaviour
     }
     // Check position
     if (this.alive)
-      cp.edgeCheck();
+      edgeCheck();
   }
 
   private void edgeCheck()
   {
-    SCR_laser cp = this;
     bool ch = false;
     if (!(this.pos.x >= -this.edge.x))
       ch = true;
@@ -187,7 +184,7 @@ public class SCR_laser : MonoBehaviour
     if (!(this.pos.y >= 0))
       ch = true;
     if (ch)
-      cp.kill();
+      kill();
   }
 
   private void kill()

@@ -78,7 +78,6 @@ public class SCR_text : MonoBehaviour
 	
 	public virtual void startUp(string txt, Vector2 pOffset, Vector2 mSpeed, Transform tObj, Vector2 size, string align, Color c, Color cShadow, float lLimit, int st, int linkage)
 	{
-		SCR_text self_ = this;
 		style = st;
 		scaleBase = size;
 		if (style >= 10)
@@ -168,30 +167,28 @@ public class SCR_text : MonoBehaviour
 		}
 		if (hasShadow)
 		{
-			shadow.transform.localPosition = new Vector3(0f, (float)size.y * -0.13f, posOffset.z - 1f);
+			shadow.transform.localPosition = new Vector3(0f, size.y * -0.13f, posOffset.z - 1f);
 		}
 		setScale();
 		colour = c;
 		colourShadow = cShadow;
-		self_.updateAlpha();
+		updateAlpha();
 	}
 	
 	public virtual void setScale()
 	{
-		SCR_text self_ = this;
-		GameObject gameObject = GameObject.FindWithTag("Main");
-		counterMult = ((SCR_main)gameObject.GetComponent(typeof(SCR_main))).counterMult;
-		float num = ((SCR_main)gameObject.GetComponent(typeof(SCR_main))).aspectShrink;
-		scaleDefault = new Vector2((float)scaleBase.x * num, scaleBase.y);
-		self_.displayScale();
+		GameObject main = GameObject.FindWithTag("Main");
+		counterMult = ((SCR_main)main.GetComponent(typeof(SCR_main))).counterMult;
+		float aspectShrink = ((SCR_main)main.GetComponent(typeof(SCR_main))).aspectShrink;
+		scaleDefault = new Vector2(scaleBase.x * aspectShrink, scaleBase.y);
+		displayScale();
 	}
 	
 	public virtual void Update()
 	{
-		SCR_text self_ = this;
 		if (alpha != alphaTarget)
 		{
-			self_.updateAlpha();
+			updateAlpha();
 		}
 		if (mover)
 		{
@@ -211,83 +208,80 @@ public class SCR_text : MonoBehaviour
 		}
 		if (fader)
 		{
-			self_.updateFade();
+			updateFade();
 		}
 		if (flashTotal > 0)
 		{
-			self_.updateFlash();
+			updateFlash();
 		}
 		if (scaler)
 		{
-			scale = Mathf.MoveTowards((float)scale, (float)scaleTarget, (float)0.085f * (float)counterMult);
-			self_.displayScale();
-			if ((float)scale == (float)scaleTarget)
+			scale = Mathf.MoveTowards(scale, scaleTarget, 0.085f * counterMult);
+			displayScale();
+			if (scale == scaleTarget)
 			{
 				scaler = false;
-				self_.startFlash(3);
+				startFlash(3);
 			}
 		}
 	}
 	
 	public virtual void updatePos()
 	{
-		Vector3 position = targetObj.transform.position;
-		Vector3 vector = position + new Vector3(posOffset.x, posOffset.y, 0f);
-		vector.z = -5;
+		Vector3 position = targetObj.transform.position + new Vector3(posOffset.x, posOffset.y, 0f);
+		position.z = -5;
 		if (style == 2)
 		{
-			vector.z = 7f;
+			position.z = 7f;
 		}
-		transform.position = vector;
+		transform.position = position;
 	}
 	
 	private void displayScale()
 	{
-		transform.localScale = new Vector3((float)scaleDefault.x * (float)scale, (float)scaleDefault.y * (float)scale, 1f);
+		transform.localScale = new Vector3(scaleDefault.x * scale, scaleDefault.y * scale, 1f);
 	}
 	
 	private void updateAlpha()
 	{
-		SCR_text self_ = this;
-		alpha = Mathf.MoveTowards((float)alpha, (float)alphaTarget, (float)alphaSpeed * (float)counterMult);
-		if ((float)alpha == (float)alphaTarget && alphaTarget == 0)
+		alpha = Mathf.MoveTowards(alpha, alphaTarget, alphaSpeed * counterMult);
+		if (alpha == alphaTarget && alphaTarget == 0)
 		{
 			((SCR_main)GameObject.FindWithTag("Main").GetComponent(typeof(SCR_main))).destroyObj(gameObject);
 		}
 		else
 		{
-			self_.displayAlpha();
+			displayAlpha();
 		}
 	}
 	
 	private void displayAlpha()
 	{
-		float num = alpha;
+		float shownAlpha = alpha;
 		if (fader)
 		{
-			num *= fadeMult;
+			shownAlpha *= fadeMult;
 		}
 		if (!flashOn)
 		{
-			GetComponent<GUIText>().material.SetColor("_Color", new Color((float)colour.r, (float)colour.g, (float)colour.b, (float)num));
+			GetComponent<GUIText>().material.SetColor("_Color", new Color(colour.r, colour.g, colour.b, shownAlpha));
 		}
 		else
 		{
-			GetComponent<GUIText>().material.SetColor("_Color", new Color(1f, 1f, 1f, (float)num));
+			GetComponent<GUIText>().material.SetColor("_Color", new Color(1f, 1f, 1f, shownAlpha));
 		}
 		if (hasShadow)
 		{
-			shadow.GetComponent<GUIText>().material.SetColor("_Color", new Color((float)colourShadow.r, (float)colourShadow.g, (float)colourShadow.b, (float)num * 0.6f));
+			shadow.GetComponent<GUIText>().material.SetColor("_Color", new Color(colourShadow.r, colourShadow.g, colourShadow.b, shownAlpha * 0.6f));
 		}
 	}
 	
 	private void updateFade()
 	{
-		SCR_text self_ = this;
-		float num = 2f;
+		float fadeSpeed = 2f;
 		if (fadeRising)
 		{
-			fadeMult += Time.deltaTime * num;
+			fadeMult += Time.deltaTime * fadeSpeed;
 			if (!(fadeMult < 1f))
 			{
 				fadeMult = 1f;
@@ -296,27 +290,25 @@ public class SCR_text : MonoBehaviour
 		}
 		else
 		{
-			fadeMult -= Time.deltaTime * num;
+			fadeMult -= Time.deltaTime * fadeSpeed;
 			if (!(fadeMult > 0.4f))
 			{
 				fadeMult = 0.4f;
 				fadeRising = true;
 			}
 		}
-		self_.updateAlpha();
+		updateAlpha();
 	}
 	
 	private void startFlash(int ft)
 	{
-		SCR_text self_ = this;
 		flashTotal = ft;
 		flashOn = true;
-		self_.displayAlpha();
+		displayAlpha();
 	}
 	
 	private void updateFlash()
 	{
-		SCR_text self_ = this;
 		flashCounter += counterMult;
 		if (flashCounter >= 4)
 		{
@@ -326,7 +318,7 @@ public class SCR_text : MonoBehaviour
 			{
 				flashTotal--;
 			}
-			self_.displayAlpha();
+			displayAlpha();
 		}
 	}
 	
@@ -341,18 +333,16 @@ public class SCR_text : MonoBehaviour
 	
 	public virtual void updateColour(string c)
 	{
-		SCR_text self_ = this;
 		Color[] textColour = ((SCR_gui)GameObject.FindWithTag("Main").GetComponent(typeof(SCR_gui))).getTextColour(c);
 		colour = textColour[0];
 		colourShadow = textColour[1];
-		self_.updateAlpha();
+		updateAlpha();
 	}
 	
 	public virtual void alterScale(Vector2 newScale)
 	{
-		SCR_text self_ = this;
 		scaleDefault = newScale;
-		self_.displayScale();
+		displayScale();
 	}
 	
 	public virtual void kill()
