@@ -106,8 +106,8 @@ public class SCR_ninjaAnim : MonoBehaviour
 	public virtual void Awake()
 	{
 		mesh = base.transform.Find("MESH_body");
-		((mesh.renderer) as Renderer).material.mainTexture = ((GetComponent(typeof(SCR_ninjaSetup)) as SCR_ninjaSetup)).texBody;
-		SCR_ninjaSetup sCR_ninjaSetup = (GetComponent(typeof(SCR_ninjaSetup)) as SCR_ninjaSetup);
+		mesh.renderer.material.mainTexture = ((GetComponent(typeof(SCR_ninjaSetup)) as SCR_ninjaSetup)).texBody;
+		SCR_ninjaSetup ninjaSetup = (GetComponent(typeof(SCR_ninjaSetup)) as SCR_ninjaSetup);
 		ninjaControl = (GetComponent(typeof(SCR_ninjaControl)) as SCR_ninjaControl);
 		foot = new Transform[]
 		{
@@ -115,12 +115,12 @@ public class SCR_ninjaAnim : MonoBehaviour
 			base.transform.Find("BONE_footControl_R")
 		};
 		katana = base.transform.Find("BONE_pelvis/BONE_spine_0/BONE_spine_1/BONE_armUpper_R/BONE_armLower_R/BONE_hand_R/MESH_katana");
-		((katana.renderer) as Renderer).material.mainTexture = sCR_ninjaSetup.texKatana;
-		((katana.renderer) as Renderer).enabled = false;
+		katana.renderer.material.mainTexture = ninjaSetup.texKatana;
+		katana.renderer.enabled = false;
 		katanaSheathed = base.transform.Find("BONE_pelvis/BONE_spine_0/BONE_spine_1/MESH_katanaSheathed");
-		((katanaSheathed.renderer) as Renderer).material.mainTexture = sCR_ninjaSetup.texKatana;
+		katanaSheathed.renderer.material.mainTexture = ninjaSetup.texKatana;
 		eye = base.transform.Find("BONE_pelvis/BONE_spine_0/BONE_spine_1/BONE_neck/MESH_eyes");
-		((base.transform.Find("MESH_trenchCoat").renderer) as Renderer).material.mainTexture = sCR_ninjaSetup.texCoat;
+		base.transform.Find("MESH_trenchCoat").renderer.material.mainTexture = ninjaSetup.texCoat;
 		coat = new Transform[]
 		{
 			base.transform.Find("BONE_pelvis/BONE_spine_0/BONE_spine_1/BONE_coat_0"),
@@ -194,21 +194,21 @@ public class SCR_ninjaAnim : MonoBehaviour
 			base.transform.localEulerAngles = new Vector3(0f, 180f, 0f);
 			playAnim(12);
 			eyeFrameTarget = 1;
-			((base.animation[animArray[13]] as AnimationState)).speed = 1.25f;
+			base.animation[animArray[13]].speed = 1.25f;
 		}
 		if (com == 1)
 		{
 			playAnim(0);
-			((katana.renderer) as Renderer).enabled = true;
-			((katanaSheathed.renderer) as Renderer).enabled = false;
+			katana.renderer.enabled = true;
+			katanaSheathed.renderer.enabled = false;
 			ninjaControl.@event(3);
 		}
 		if (com == 2)
 		{
 			base.transform.position = new Vector3(1.62f, 0f, 2.5f);
 			base.transform.localEulerAngles = new Vector3(0f, 308f, 0f);
-			((katana.renderer) as Renderer).enabled = true;
-			((katanaSheathed.renderer) as Renderer).enabled = false;
+			katana.renderer.enabled = true;
+			katanaSheathed.renderer.enabled = false;
 		}
 		if (com == 3)
 		{
@@ -247,26 +247,14 @@ public class SCR_ninjaAnim : MonoBehaviour
 		coatRotSpeed = Mathf.MoveTowards(coatRotSpeed, coatRotSpeedTarget, 50f * mult);
 		coatWobbleSpeed = Mathf.MoveTowards(coatWobbleSpeed, coatWobbleSpeedTarget, 30f * mult);
 		coatWobbleScale = Mathf.MoveTowards(coatWobbleScale, coatWobbleScaleTarget, 30f * mult);
-		((coat[0].transform) as Transform).localEulerAngles = new Vector3(0f, 0f, 168.6f);
-		((coat[0].transform) as Transform).localScale = new Vector3(1f, 1f - coatWidth * 0.5f, 1f + coatWidth * 0.5f);
-		Quaternion quaternion = base.transform.rotation * Quaternion.Euler(0f, 270f, 90f);
-		coatDir.transform.rotation = quaternion;
+		coat[0].localEulerAngles = new Vector3(0f, 0f, 168.6f);
+		coat[0].localScale = new Vector3(1f, 1f - coatWidth * 0.5f, 1f + coatWidth * 0.5f);
+		coatDir.transform.rotation = base.transform.rotation * Quaternion.Euler(0f, 270f, 90f);
 		coatDir.transform.Rotate(Vector3.right * coatRotOffset[0]);
 		coatRotArray[0] = coatDir.transform.rotation;
 		coatUpArray1[0] = coatRotOffset[2];
 		coatUpArray2[0] = coatRotOffset[3];
-		float num = coatRotSpeed * 4.5f * mult;
-		float val;
-		if (num <= 1f)
-		{
-			val = num;
-		}
-		else
-		{
-			val = 1f;
-		}
-		float value = val;
-		coatRotCounter += value;
+		coatRotCounter += Mathf.Min(coatRotSpeed * 4.5f * mult, 1f);
 		int j;
 		if (coatRotCounter >= 1f)
 		{
@@ -279,32 +267,32 @@ public class SCR_ninjaAnim : MonoBehaviour
 			}
 		}
 		updateCoatWobble();
-		Vector3 vector = new Vector3(1f, 1f - coatWidth, 1f + coatWidth);
+		Vector3 coatScale = new Vector3(1f, 1f - coatWidth, 1f + coatWidth);
 		for (i = 0; i < 3; i++)
 		{
-			int num2 = i - 1;
+			int prev = i - 1;
 			if (i > 0)
 			{
-				coatRot[num2] = Quaternion.Slerp(coatRot[num2], coatRotArray[coatRotSlot[num2]], coatRotSpeed * mult);
-				coatWobble[num2] = Mathf.Lerp(coatWobble[num2], coatWobbleArray[coatWobbleSlot[num2]], coatWobbleSpeed * mult);
-				((coat[i].transform) as Transform).rotation = coatRot[num2];
+				coatRot[prev] = Quaternion.Slerp(coatRot[prev], coatRotArray[coatRotSlot[prev]], coatRotSpeed * mult);
+				coatWobble[prev] = Mathf.Lerp(coatWobble[prev], coatWobbleArray[coatWobbleSlot[prev]], coatWobbleSpeed * mult);
+				coat[i].rotation = coatRot[prev];
 				if (i == 1)
 				{
-					((coat[i].transform) as Transform).Rotate(Vector3.forward * coatUpArray1[coatRotSlot[num2]]);
-					((coat[i].transform) as Transform).Rotate(Vector3.forward * (coatWobble[num2] * coatWobbleScale));
+					coat[i].Rotate(Vector3.forward * coatUpArray1[coatRotSlot[prev]]);
+					coat[i].Rotate(Vector3.forward * (coatWobble[prev] * coatWobbleScale));
 				}
 				if (i == 2)
 				{
-					((coat[i].transform) as Transform).Rotate(Vector3.forward * coatUpArray2[coatRotSlot[num2]]);
-					((coat[i].transform) as Transform).Rotate(Vector3.forward * (coatWobble[num2] * coatWobbleScale * 1.5f));
+					coat[i].Rotate(Vector3.forward * coatUpArray2[coatRotSlot[prev]]);
+					coat[i].Rotate(Vector3.forward * (coatWobble[prev] * coatWobbleScale * 1.5f));
 				}
-				((coat[i].transform) as Transform).localScale = vector;
-				((coat[i].transform) as Transform).position = ((coat[num2].transform) as Transform).position + ((coat[num2].transform) as Transform).right * -0.25f;
+				coat[i].localScale = coatScale;
+				coat[i].position = coat[prev].position + coat[prev].right * -0.25f;
 			}
 			else
 			{
-				((coat[i].transform) as Transform).Rotate(Vector3.forward * coatRotOffset[1]);
-				((coat[i].transform) as Transform).Rotate(Vector3.forward * (coatWobbleArray[0] * coatWobbleScale * 0.2f));
+				coat[i].Rotate(Vector3.forward * coatRotOffset[1]);
+				coat[i].Rotate(Vector3.forward * (coatWobbleArray[0] * coatWobbleScale * 0.2f));
 			}
 		}
 	}
@@ -326,18 +314,7 @@ public class SCR_ninjaAnim : MonoBehaviour
 			coatWobbleDir = 1;
 		}
 		coatWobbleArray[0] = coatWobbleVolume;
-		float num = Time.deltaTime * coatWobbleSpeed * 3.5f;
-		float val;
-		if (num <= 1f)
-		{
-			val = num;
-		}
-		else
-		{
-			val = 1f;
-		}
-		float value = val;
-		coatWobbleCounter += value;
+		coatWobbleCounter += Mathf.Min(Time.deltaTime * coatWobbleSpeed * 3.5f, 1f);
 		if (coatWobbleCounter >= 1f)
 		{
 			coatWobbleCounter -= 1f;
@@ -354,7 +331,7 @@ public class SCR_ninjaAnim : MonoBehaviour
 		{
 			anim = newAnim;
 			coatWidthTarget = 0.25f;
-			float num = cfSpeedArray[anim];
+			float fadeTime = cfSpeedArray[anim];
 			if (anim == 0)
 			{
 				coatRotOffsetTarget = new float[]
@@ -419,7 +396,7 @@ public class SCR_ninjaAnim : MonoBehaviour
 				coatRotSpeedTarget = 7.5f;
 				coatWobbleSpeedTarget = 15f;
 				coatWobbleScaleTarget = 30f;
-				((base.animation as Animation)).Rewind(animArray[anim]);
+				base.animation.Rewind(animArray[anim]);
 			}
 			if (anim == 5)
 			{
@@ -433,7 +410,7 @@ public class SCR_ninjaAnim : MonoBehaviour
 				coatRotSpeedTarget = 7.5f;
 				coatWobbleSpeedTarget = 15f;
 				coatWobbleScaleTarget = 30f;
-				((base.animation as Animation)).Rewind(animArray[anim]);
+				base.animation.Rewind(animArray[anim]);
 			}
 			if (anim == 6)
 			{
@@ -447,7 +424,7 @@ public class SCR_ninjaAnim : MonoBehaviour
 				coatRotSpeedTarget = 7.5f;
 				coatWobbleSpeedTarget = 15f;
 				coatWobbleScaleTarget = 15f;
-				((base.animation as Animation)).Rewind(animArray[anim]);
+				base.animation.Rewind(animArray[anim]);
 			}
 			if (anim == 7)
 			{
@@ -461,7 +438,7 @@ public class SCR_ninjaAnim : MonoBehaviour
 				coatRotSpeedTarget = 7.5f;
 				coatWobbleSpeedTarget = 15f;
 				coatWobbleScaleTarget = 15f;
-				((base.animation as Animation)).Rewind(animArray[anim]);
+				base.animation.Rewind(animArray[anim]);
 			}
 			if (anim == 8)
 			{
@@ -475,7 +452,7 @@ public class SCR_ninjaAnim : MonoBehaviour
 				coatRotSpeedTarget = 8.5f;
 				coatWobbleSpeedTarget = 7.5f;
 				coatWobbleScaleTarget = 12f;
-				((base.animation as Animation)).Rewind(animArray[anim]);
+				base.animation.Rewind(animArray[anim]);
 			}
 			if (anim == 9)
 			{
@@ -557,21 +534,21 @@ public class SCR_ninjaAnim : MonoBehaviour
 				coatWobbleScaleTarget = 38f;
 				coatWidthTarget = 0.4f;
 			}
-			if (num == 0f)
+			if (fadeTime == 0f)
 			{
-				((base.animation as Animation)).Rewind(animArray[anim]);
-				((base.animation as Animation)).Play(animArray[anim]);
+				base.animation.Rewind(animArray[anim]);
+				base.animation.Play(animArray[anim]);
 			}
 			else
 			{
-				((base.animation as Animation)).CrossFade(animArray[anim], num);
+				base.animation.CrossFade(animArray[anim], fadeTime);
 			}
 		}
 	}
 
 	public virtual void setAnimSpeed(int a, float sp)
 	{
-		((base.animation[animArray[a]] as AnimationState)).speed = sp;
+		base.animation[animArray[a]].speed = sp;
 		if (a == 2 && anim == 2)
 		{
 			coatWobbleSpeedTarget = sp * 7.4f;
@@ -582,18 +559,7 @@ public class SCR_ninjaAnim : MonoBehaviour
 	{
 		if (eyeFrame != eyeFrameTarget)
 		{
-			float num = Time.deltaTime * 30f;
-			float val;
-			if (num <= 1f)
-			{
-				val = num;
-			}
-			else
-			{
-				val = 1f;
-			}
-			float value = val;
-			eyeFrameCounter += value;
+			eyeFrameCounter += Mathf.Min(Time.deltaTime * 30f, 1f);
 			if (eyeFrameCounter >= 1f)
 			{
 				eyeFrameCounter -= 1f;
@@ -616,7 +582,7 @@ public class SCR_ninjaAnim : MonoBehaviour
 
 	private void displayEye()
 	{
-		((eye.renderer as Renderer).material as Material).SetTextureOffset("_MainTex", eyeOffsetArray[eyeFrame]);
+		eye.renderer.material.SetTextureOffset("_MainTex", eyeOffsetArray[eyeFrame]);
 	}
 
 	public virtual void @event(int com)
@@ -641,12 +607,12 @@ public class SCR_ninjaAnim : MonoBehaviour
 		}
 		if (com == 2)
 		{
-			((katana.renderer) as Renderer).enabled = true;
-			((katanaSheathed.renderer) as Renderer).enabled = false;
+			katana.renderer.enabled = true;
+			katanaSheathed.renderer.enabled = false;
 			eyeFrameTarget = 0;
 			setAction(0);
-			((base.animation as Animation)).Rewind(animArray[0]);
-			((base.animation as Animation)).Play(animArray[0]);
+			base.animation.Rewind(animArray[0]);
+			base.animation.Play(animArray[0]);
 		}
 		if (com == 3)
 		{
@@ -714,9 +680,9 @@ public class SCR_ninjaAnim : MonoBehaviour
 		}
 		if (action == 63)
 		{
-			float num = actionCounter * 5f;
+			float sinkSpeed = actionCounter * 5f;
 			base.transform.position = base.transform.position + base.transform.forward * Time.deltaTime * 2.6f;
-			base.transform.position = base.transform.position - Vector3.up * num * Time.deltaTime;
+			base.transform.position = base.transform.position - Vector3.up * sinkSpeed * Time.deltaTime;
 		}
 		if (action == 100)
 		{
@@ -757,8 +723,8 @@ public class SCR_ninjaAnim : MonoBehaviour
 		}
 		if (action == 3 && actionCounter >= 0.7f)
 		{
-			((katana.renderer) as Renderer).enabled = true;
-			((katanaSheathed.renderer) as Renderer).enabled = false;
+			katana.renderer.enabled = true;
+			katanaSheathed.renderer.enabled = false;
 			action++;
 		}
 		if (action == 4 && actionCounter >= 1.1f)
