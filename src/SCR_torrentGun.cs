@@ -232,7 +232,7 @@ public class SCR_torrentGun : MonoBehaviour {
 		GameObject[] targetList = null;
 		targetList = GameObject.FindGameObjectsWithTag("Enemy");
 		if(targetList.Length > 0){
-			float targetDist = (float)(Mathf.Infinity);
+			float targetDist = Mathf.Infinity;
 			foreach(GameObject ua in targetList){
 				if(((SCR_enemy)ua.GetComponent(typeof(SCR_enemy))).targetable){
 					float dist = Vector2.Distance(new Vector2(ua.transform.position.x,ua.transform.position.z),new Vector2(transform.position.x,transform.position.z));

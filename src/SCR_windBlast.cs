@@ -17,7 +17,7 @@ public class SCR_windBlast : MonoBehaviour {
 	float curveInterval = 0.085f;
 	float lifeCounter;
 	float hitRadius = 0.3f;
-	float hitRadiusMax = (float)4.4;
+	float hitRadiusMax = 4.4f;
 	float powerRadius;
 	int[] attackPower = new int[2];
 	int level;
@@ -96,7 +96,7 @@ public class SCR_windBlast : MonoBehaviour {
 			if(rand >= 50) type = 1;
 		}
 		if(targetList.Length > 0){
-			float targetDist = (float)(Mathf.Infinity); foreach(GameObject ua in targetList){
+			float targetDist = Mathf.Infinity; foreach(GameObject ua in targetList){
 				if(((SCR_enemy)ua.GetComponent(typeof(SCR_enemy))).targetable && ((SCR_enemy)ua.GetComponent(typeof(SCR_enemy))).targeted == 0){
 					float dist = Vector2.Distance(new Vector2(ua.transform.position.x,ua.transform.position.z),new Vector2(transform.position.x,transform.position.z));
 					if(com == 0 && dist < powerRadius) ((SCR_enemy)ua.GetComponent(typeof(SCR_enemy))).hit(attackPower[0],12,player.transform.position,type,player,0);

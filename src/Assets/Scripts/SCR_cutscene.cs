@@ -22,7 +22,7 @@ public class SCR_cutscene : MonoBehaviour
 	private GameObject mainframe; //AKA enemy
 	private GameObject uploadBeam;
 	private GameObject[] effect;
-	private GameObject[] obj;
+	private GameObject[] hideout;
 	private GameObject aiHand;
 	private GameObject cam; //main camera
 	
@@ -141,8 +141,8 @@ public class SCR_cutscene : MonoBehaviour
 		setLoop(0);
 		
 		//effect
-		obj =new GameObject[1];
-		obj[0] =(GameObject) Instantiate(effectObj[0], Vector3.zero, new Quaternion(0,0,0,0));
+		hideout =new GameObject[1];
+		hideout[0] =(GameObject) Instantiate(effectObj[0], Vector3.zero, new Quaternion(0,0,0,0));
 
 		//player
 		player.GetComponent <SCR_ninjaAnim>().startUpMenu(0); //none
@@ -403,7 +403,7 @@ public class SCR_cutscene : MonoBehaviour
 		soldier =(GameObject) Instantiate(effectObj[1], Vector3.zero, new Quaternion(0,0,0,0));
 		soldier.GetComponent <SCR_soldier>().cutsceneEvent(0);
 
-		obj[0].GetComponent <SCR_hideout>().openDoor(0, true);
+		hideout[0].GetComponent <SCR_hideout>().openDoor(0, true);
 	
 		stateNext();
 		}
@@ -434,7 +434,7 @@ public class SCR_cutscene : MonoBehaviour
 		//door
 		if (state ==11 && stateCounter >=1.95f)
 		{		
-		obj[0].GetComponent <SCR_hideout>().openDoor(0, false);
+		hideout[0].GetComponent <SCR_hideout>().openDoor(0, false);
 		
 		state ++;
 		}
@@ -480,7 +480,7 @@ public class SCR_cutscene : MonoBehaviour
 		{
 		//get ready for siren
 		GetComponent <SCR_sound>().playSound(0);
-		obj[0].GetComponent <SCR_hideout>().startAlarm();
+		hideout[0].GetComponent <SCR_hideout>().startAlarm();
 		loopOn =true;
 		loopCounter =100;
 		cam.GetComponent <SCR_shaker>().shake(1.75f);
@@ -557,7 +557,7 @@ public class SCR_cutscene : MonoBehaviour
 		//unskipable now
 		if (skipArrow) skipArrow.GetComponent <SCR_option>().kill();
 		
-		obj[0].GetComponent <SCR_hideout>().openDoor(1, true); //actual
+		hideout[0].GetComponent <SCR_hideout>().openDoor(1, true); //actual
 		
 		stateNext();
 		}

@@ -76,8 +76,8 @@ public class SCR_enemySpawner : MonoBehaviour
         sndX = new float[soundCount];
         sndOn = new int[soundCount];
         sndCD = new int[soundCount];
-        float halfWidth = (float)mapUnits[0] * terrainScale * 0.5f + terrainScale * 0.5f;
-        float halfDepth = (float)mapUnits[1] * terrainScale * 0.5f + terrainScale * 0.5f;
+        float halfWidth = mapUnits[0] * terrainScale * 0.5f + terrainScale * 0.5f;
+        float halfDepth = mapUnits[1] * terrainScale * 0.5f + terrainScale * 0.5f;
         GameObject spawnDirObj = new GameObject("dir_spawn");
         int spawnCount = 8;
         float sideOffset = 0.3f;
@@ -663,7 +663,7 @@ public class SCR_enemySpawner : MonoBehaviour
         for (int i = 0; i < count; i++)
         {
             finalDirObj.transform.rotation = new Quaternion(0f, 0f, 0f, 0f);
-            finalDirObj.transform.Rotate(Vector3.up * ((float) i*angleStep + angleOffset));
+            finalDirObj.transform.Rotate(Vector3.up * (i * angleStep + angleOffset));
             positions[i] = finalDirObj.transform.forward*distance;
             finalDirObj.transform.Rotate(Vector3.up * 180f);
             directions[i] = finalDirObj.transform.rotation;

@@ -155,18 +155,18 @@ public class SCR_level : MonoBehaviour {
 		}
 		
 		if(state == 2 && stateCounter >= 0.5f){
-			string text1 = script.getText(0, level);
-			string text2 = script.getText(1, level);
-			string text3 = script.getText(21, level);
+			string stageText = script.getText(0, level);
+			string areaText = script.getText(1, level);
+			string districtText = script.getText(21, level);
 			
 			if(level > 0){
-				gui.createText(text1, new Vector2(0.21f,0.8f), new Vector2(0.04f,0), null, new Vector2(0.15f, 0.15f), "left", "white", 2.0f, 0, 15);
+				gui.createText(stageText, new Vector2(0.21f,0.8f), new Vector2(0.04f,0), null, new Vector2(0.15f, 0.15f), "left", "white", 2.0f, 0, 15);
 			}
 			
-			gui.createText(text2, new Vector2(0.09f,0.7f), new Vector2(0.07f,0), null, new Vector2(0.25f, 0.2f), "left", "yellow", 2.0f, 10, 15);
+			gui.createText(areaText, new Vector2(0.09f,0.7f), new Vector2(0.07f,0), null, new Vector2(0.25f, 0.2f), "left", "yellow", 2.0f, 10, 15);
 			
-			if(text3 != "")
-				gui.createText(text3, new Vector2(0.1f,0.6f), new Vector2(0.095f,0), null, new Vector2(0.2f, 0.17f), "left", "yellow", 2.0f, 10, 15);
+			if(districtText != "")
+				gui.createText(districtText, new Vector2(0.1f,0.6f), new Vector2(0.095f,0), null, new Vector2(0.2f, 0.17f), "left", "yellow", 2.0f, 10, 15);
 			
 			stateNext();
 		}

@@ -76,8 +76,7 @@ private void hitEnemy()
 				continue;
 			}
 			
-			float dist = default(float);
-			dist = Vector2.Distance(new Vector2(o.transform.position.x, o.transform.position.z), new Vector2(transform.position.x, transform.position.z));
+			float dist = Vector2.Distance(new Vector2(o.transform.position.x, o.transform.position.z), new Vector2(transform.position.x, transform.position.z));
 			
 			if(dist <= this.hitRadius + ((SCR_enemy)o.GetComponent(typeof(SCR_enemy))).hitRadius) {
 				((SCR_enemy)o.GetComponent(typeof(SCR_enemy))).hit(300, 10.0f, new Vector3(transform.position.x, 0, transform.position.z), 8, gameObject, 0);

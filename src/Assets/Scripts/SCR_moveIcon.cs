@@ -69,10 +69,9 @@ renderer.material.SetColor("_TintColor", new Color(0.5f, 0.5f, 0.5f, alpha[0] * 
 
 private void displayScale()
 {
-float tmp;
-tmp = scale[0] * scale[1] * scale[3];
+float size = scale[0] * scale[1] * scale[3];
 
-transform.localScale = new Vector3(tmp, 1.0f, tmp);
+transform.localScale = new Vector3(size, 1.0f, size);
 }
 
 

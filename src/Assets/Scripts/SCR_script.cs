@@ -24,11 +24,11 @@ public class SCR_script : MonoBehaviour
 		}
 		if (com == 1)
 		{
-			var options = new string[10]; options = new string[]{"TUTORIAL", "HIDEOUT", "CITY RUINS", "CITY RUINS", "CITY OUTSKIRTS", "SCORCHED EARTH", "WASTE LANDS", "MACHINE CITY", "MACHINE CITY", "COMMAND TOWER"}; line = options[val];
+			var options = new string[]{"TUTORIAL", "HIDEOUT", "CITY RUINS", "CITY RUINS", "CITY OUTSKIRTS", "SCORCHED EARTH", "WASTE LANDS", "MACHINE CITY", "MACHINE CITY", "COMMAND TOWER"}; line = options[val];
 		}
 		if (com == 21)
 		{
-			var options2 = new string[10]; options2 = new string[]{string.Empty, string.Empty, "CENTRAL DISTRICT", "EASTERN DISTRICT", string.Empty, string.Empty, string.Empty, "SECTOR 63", "ASSEMBLY DOME", string.Empty}; line = options2[val];
+			var options2 = new string[]{string.Empty, string.Empty, "CENTRAL DISTRICT", "EASTERN DISTRICT", string.Empty, string.Empty, string.Empty, "SECTOR 63", "ASSEMBLY DOME", string.Empty}; line = options2[val];
 		}
 		if (com == 2) { line = "PHASE  " + val; }
 		

@@ -65,9 +65,9 @@ public class SCR_terrain : MonoBehaviour
 		meshSource = (GameObject)Resources.Load(resourcePath + "shadow");
 		((MeshFilter)shadow.GetComponent(typeof(MeshFilter))).mesh = ((MeshFilter)meshSource.transform.Find(meshPrefix + "shadow").GetComponent(typeof(MeshFilter))).mesh;
 		float shadowHeight = 0.0075f;
-		Vector3 position2 = shadow.transform.position;
-		position2.y = shadowHeight;
-		shadow.transform.position = position2;
+		Vector3 shadowPosition = shadow.transform.position;
+		shadowPosition.y = shadowHeight;
+		shadow.transform.position = shadowPosition;
 		shadow.renderer.material.SetColor("_TintColor", new Color(0f, 0f, 0f, 0.3529f));
 		Transform block = base.transform.Find("block");
 		if ((bool)((SCR_levelSetup)controller.GetComponent(typeof(SCR_levelSetup))).blockTex[com])
@@ -96,9 +96,9 @@ public class SCR_terrain : MonoBehaviour
 			if (com == 9)
 			{
 				float distantY = -10f;
-				Vector3 position3 = distantObject.transform.position;
-				position3.y = distantY;
-				distantObject.transform.position = position3;
+				Vector3 distantPosition = distantObject.transform.position;
+				distantPosition.y = distantY;
+				distantObject.transform.position = distantPosition;
 			}
 		}
 		else

@@ -121,7 +121,7 @@ public class SCR_textBox : MonoBehaviour
 		text = new GameObject[lineTotal];
 		float currentY = 0;
 		float s = -0.054f;
-		float flag = 0.006f;
+		float offsetY = 0.006f;
 		
 		if (lineTotal == 4)
 		{
@@ -137,7 +137,7 @@ public class SCR_textBox : MonoBehaviour
 		}
 		for (int i = 0; i < lineTotal; i++)
 		{
-		    text[i] = (main.GetComponent(typeof(SCR_gui)) as SCR_gui).createText(str[i], new Vector2(0, currentY + flag), new Vector2(0, 0), transform, new Vector2(0.1f, 0.1f), "middle", "white", 0, 0, 100);
+		    text[i] = (main.GetComponent(typeof(SCR_gui)) as SCR_gui).createText(str[i], new Vector2(0, currentY + offsetY), new Vector2(0, 0), transform, new Vector2(0.1f, 0.1f), "middle", "white", 0, 0, 100);
 		    (text[i].GetComponent(typeof(SCR_text)) as SCR_text).updatePos();
 		    currentY += s;
 		}

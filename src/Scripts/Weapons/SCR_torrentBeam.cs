@@ -81,16 +81,16 @@ public class SCR_torrentBeam : MonoBehaviour
 		for (int i = 0; i < 4; i++)
 		{
 		    bone[i].transform.Rotate(Vector3.up * 90);
-			int num = rotCounter + i * 4;
-			if (num >= rotArray.Length)
+			int rotSlot = rotCounter + i * 4;
+			if (rotSlot >= rotArray.Length)
 			{
-			    num -= rotArray.Length;
+			    rotSlot -= rotArray.Length;
 			}
-			bone[i].transform.Rotate(bone[i].transform.forward * rotArray[num] * rotScale);
+			bone[i].transform.Rotate(bone[i].transform.forward * rotArray[rotSlot] * rotScale);
 		}
 		for (int i = 0; i < 2; i++)
 		{
-		    int num = i + 1;
+		    int movedBone = i + 1;
 		    boneMove[i] += Time.deltaTime * boneMoveSpeed[i] * boneDir[i];
 		    if (boneDir[i] == 1)
 		    {
@@ -108,7 +108,7 @@ public class SCR_torrentBeam : MonoBehaviour
 		            boneDir[i] = 1;
 		        }
 		    }
-		    bone[num].transform.position += bone[num].transform.forward * boneMove[i] * boneMoveScale[i];
+		    bone[movedBone].transform.position += bone[movedBone].transform.forward * boneMove[i] * boneMoveScale[i];
 		}
 		if (state == 0 && attackPower > 0)
 		{

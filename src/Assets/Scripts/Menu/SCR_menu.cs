@@ -28,7 +28,7 @@ public class SCR_menu : MonoBehaviour
 	GameObject cam;
 	GameObject screenFlash;
 	
-	GameObject[] obj;
+	GameObject[] pageObj;
 	
 	Vector3 sceneOffset = new Vector3(0,-100,0);
 	int scene = -1;
@@ -240,10 +240,10 @@ public class SCR_menu : MonoBehaviour
 				if (moregamesOn) option.y = 0.685f;
 				text = "MAIN MENU";
 				
-				int num = 30;
-				if (main.progress == 0) num = 39;
+				int startId = 30;
+				if (main.progress == 0) startId = 39;
 				
-				gui.createOption(num, "Start Game", option, 0, 0);
+				gui.createOption(startId, "Start Game", option, 0, 0);
 				option += space;
 				
 				if (main.progress > 0)
@@ -273,11 +273,11 @@ public class SCR_menu : MonoBehaviour
 			if (menuType == 1)
 			{
 				textLevel = false;
-				obj = new GameObject[3];
+				pageObj = new GameObject[3];
 				float textY = 0.85f;
-				obj [0] = gui.createOption(40, string.Empty, new Vector2(0.5f, textY), 0, 0);
-				obj [1] = gui.createText(string.Empty, new Vector2(0.5f, textY - 0.1f), new Vector2(0, 0), null, new Vector2(0.11f, 0.11f), "middle", "white", 0, 10, 15);
-				obj [2] = gui.createText(string.Empty, new Vector2(0.5f, textY - 0.15f), new Vector2(0, 0), null, new Vector2(0.08f, 0.08f), "middle", "white", 0, 10, 15);
+				pageObj [0] = gui.createOption(40, string.Empty, new Vector2(0.5f, textY), 0, 0);
+				pageObj [1] = gui.createText(string.Empty, new Vector2(0.5f, textY - 0.1f), new Vector2(0, 0), null, new Vector2(0.11f, 0.11f), "middle", "white", 0, 10, 15);
+				pageObj [2] = gui.createText(string.Empty, new Vector2(0.5f, textY - 0.15f), new Vector2(0, 0), null, new Vector2(0.08f, 0.08f), "middle", "white", 0, 10, 15);
 
 				gui.createOption (50, string.Empty, new Vector2 (0.5f - gui.arrowSpacing, textY), 2, 0); //left arrow
 				gui.createOption(50, string.Empty,new Vector2(0.5f + gui.arrowSpacing, textY), 3, 0); //right arrow
@@ -302,34 +302,34 @@ public class SCR_menu : MonoBehaviour
 			
 				if (main.progress >= 10)
 				{
-					obj = new GameObject[4];
-					obj[3] = gui.createOption(27, string.Empty, option, 0,0); //Campaign Difficulty
+					pageObj = new GameObject[4];
+					pageObj[3] = gui.createOption(27, string.Empty, option, 0,0); //Campaign Difficulty
 					string str = script.getText(10, main.difficulty);
-					((SCR_option)obj[3].GetComponent(typeof(SCR_option))).updateText(str);
+					((SCR_option)pageObj[3].GetComponent(typeof(SCR_option))).updateText(str);
 					option += space;
 				}
 				else
 				{
-					obj = new GameObject[3];
+					pageObj = new GameObject[3];
 				}
 				
 				
 				if (!main.iOS)
 				{
-					obj[0] = gui.createOption(25,string.Empty,option,0,0); //Control Type
+					pageObj[0] = gui.createOption(25,string.Empty,option,0,0); //Control Type
 					
 					string type = script.getText(3,main.controlType);
-					((SCR_option)obj[0].GetComponent(typeof(SCR_option))).updateText(type);
+					((SCR_option)pageObj[0].GetComponent(typeof(SCR_option))).updateText(type);
 					
-					obj[2] = gui.createText(string.Empty,new Vector2(option.x - 0.17f,option.y - 0.07f), new Vector2(0,0), null, new Vector2(0.08f,0.08f), "upper left", "white",0,0,15);
+					pageObj[2] = gui.createText(string.Empty,new Vector2(option.x - 0.17f,option.y - 0.07f), new Vector2(0,0), null, new Vector2(0.08f,0.08f), "upper left", "white",0,0,15);
 					updateControlType();
 					
 					option += new Vector2(0,-0.26f);
 				}
 				
-				obj[1] = gui.createOption(26,string.Empty,option,0,0); //sound control button
+				pageObj[1] = gui.createOption(26,string.Empty,option,0,0); //sound control button
 				string value = script.getText(5,main.soundState);
-				((SCR_option)obj[1].GetComponent(typeof(SCR_option))).updateText(value);
+				((SCR_option)pageObj[1].GetComponent(typeof(SCR_option))).updateText(value);
 				
 				option += space;
 				
@@ -349,20 +349,20 @@ public class SCR_menu : MonoBehaviour
 				float y = 0.85f;
 				float arrowDist = 0.15f;
 
-				obj = new GameObject[5];
-				obj[0] = gui.createText(string.Empty,new Vector2(arrowDif,y), new Vector2(0,0), null, new Vector2(0.12f,0.12f), "middle","white",0,0,15);
-				obj[2] = gui.createOption(51, string.Empty, new Vector2(arrowDif - arrowDist,y),2,0);
-				obj[3] = gui.createOption(51,string.Empty, new Vector2(arrowDif + arrowDist,y),3,0);
+				pageObj = new GameObject[5];
+				pageObj[0] = gui.createText(string.Empty,new Vector2(arrowDif,y), new Vector2(0,0), null, new Vector2(0.12f,0.12f), "middle","white",0,0,15);
+				pageObj[2] = gui.createOption(51, string.Empty, new Vector2(arrowDif - arrowDist,y),2,0);
+				pageObj[3] = gui.createOption(51,string.Empty, new Vector2(arrowDif + arrowDist,y),3,0);
 
 				Vector2 pos2 = new Vector2 (0.75f, y);
 				gui.createText("XP:", pos2, new Vector2(0, 0), null, new Vector2(0.12f, 0.12f), "right", "white", 0, 0, 15);
 
-				obj [1] = gui.createText (string.Empty, new Vector2 (pos2.x + 0.16f, pos2.y), new Vector2 (0, 0), null, new Vector2 (0.12f, 0.12f), "right", "white", 0, 0, 15);
+				pageObj [1] = gui.createText (string.Empty, new Vector2 (pos2.x + 0.16f, pos2.y), new Vector2 (0, 0), null, new Vector2 (0.12f, 0.12f), "right", "white", 0, 0, 15);
 
 				upgradePage = 0;
 				arrowPress(51,0);
 
-				obj[4] = gui.createOption(30,string.Empty,backArrowPos,2,0);
+				pageObj[4] = gui.createOption(30,string.Empty,backArrowPos,2,0);
 			}
 			
 			if (menuType == 9)
@@ -432,13 +432,13 @@ public class SCR_menu : MonoBehaviour
 			
 			
 			string str = script.getText(0, main.level);
-			((SCR_option)obj[0].GetComponent(typeof(SCR_option))).updateText(str);
+			((SCR_option)pageObj[0].GetComponent(typeof(SCR_option))).updateText(str);
 			
 			string str2 = script.getText(1, main.level);
-			((SCR_text)obj[1].GetComponent(typeof(SCR_text))).updateText(str2);
+			((SCR_text)pageObj[1].GetComponent(typeof(SCR_text))).updateText(str2);
 			
 			string str3 = script.getText(21, main.level);
-			((SCR_text)obj[2].GetComponent(typeof(SCR_text))).updateText(str3);
+			((SCR_text)pageObj[2].GetComponent(typeof(SCR_text))).updateText(str3);
 			
 			if (main.level != currentLvl)
 			{
@@ -455,7 +455,7 @@ public class SCR_menu : MonoBehaviour
 			if (upgradePage < 0) upgradePage = 2;
 			
 			string page = "Page  " + (upgradePage+1) + " / 3";
-			((SCR_text)obj[0].GetComponent(typeof(SCR_text))).updateText(page);
+			((SCR_text)pageObj[0].GetComponent(typeof(SCR_text))).updateText(page);
 			
 			showUpgrades(upgradePage);
 		}
@@ -475,7 +475,7 @@ public class SCR_menu : MonoBehaviour
 			int pos = com*3;
 			
 			string xpString = main.xp.ToString();
-			((SCR_text)obj[1].GetComponent(typeof(SCR_text))).updateText(xpString);
+			((SCR_text)pageObj[1].GetComponent(typeof(SCR_text))).updateText(xpString);
 			
 			float obsY = 0.05f;float xpY = 0.02f;
 			for (int j=0 ; j < 3; j++)
@@ -506,9 +506,9 @@ public class SCR_menu : MonoBehaviour
 		else
 		{
 			upgradeSelected = com - 100;
-			((SCR_option)obj[2].GetComponent(typeof(SCR_option))).lockEvent(2);
-			((SCR_option)obj[3].GetComponent(typeof(SCR_option))).lockEvent(2);
-			((SCR_option)obj[4].GetComponent(typeof(SCR_option))).lockEvent(2);
+			((SCR_option)pageObj[2].GetComponent(typeof(SCR_option))).lockEvent(2);
+			((SCR_option)pageObj[3].GetComponent(typeof(SCR_option))).lockEvent(2);
+			((SCR_option)pageObj[4].GetComponent(typeof(SCR_option))).lockEvent(2);
 			
 			GameObject opt = (GameObject) Instantiate (gui.optionObj, new Vector3(0.24f, 0.55f,-10),new Quaternion(0,0,0,0));
 			((SCR_option)opt.GetComponent(typeof(SCR_option))).startUp(99, string.Empty, upgradeTex[upgradeSelected],5,1);
@@ -537,7 +537,7 @@ public class SCR_menu : MonoBehaviour
 	public virtual void updateControlType()
 	{
 	    string string2 = script.getText(4,main.controlType);
-		((SCR_text)obj[2].GetComponent(typeof(SCR_text))).updateText(string2);
+		((SCR_text)pageObj[2].GetComponent(typeof(SCR_text))).updateText(string2);
 	}
 	
 	void markerCycle(int com)
@@ -581,9 +581,9 @@ public class SCR_menu : MonoBehaviour
 		
 		if (com == 2) //upgrade button cancelled
 		{
-			((SCR_option)obj[2].GetComponent(typeof(SCR_option))).lockEvent(0);
-			((SCR_option)obj[3].GetComponent(typeof(SCR_option))).lockEvent(0);
-			((SCR_option)obj[4].GetComponent(typeof(SCR_option))).lockEvent(0);
+			((SCR_option)pageObj[2].GetComponent(typeof(SCR_option))).lockEvent(0);
+			((SCR_option)pageObj[3].GetComponent(typeof(SCR_option))).lockEvent(0);
+			((SCR_option)pageObj[4].GetComponent(typeof(SCR_option))).lockEvent(0);
 			showUpgrades(upgradePage);
 		}
 	}
