@@ -60,8 +60,4 @@ public class SCR_windBlastCurve : MonoBehaviour
         renderer.material.SetColor("_TintColor", new Color(colour.x, colour.y, colour.z, alpha * 0.5f));
         transform.localScale = new Vector3(scale, scale, 3.5f - scale * 0.3f);
     }
-
-    public virtual void Main()
-    {
-    }
 }

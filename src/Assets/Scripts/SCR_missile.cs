@@ -84,6 +84,4 @@ private void hitEnemy()
 		}
 	}
 }
-	
-public virtual void Main() {}
 }

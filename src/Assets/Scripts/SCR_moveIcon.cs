@@ -80,6 +80,4 @@ public virtual void updatePos(Vector2 newPos)
 {
 transform.position = new Vector3(newPos.x, 0.035f, newPos.y);
 }
-
-public virtual void Main() {}
 }

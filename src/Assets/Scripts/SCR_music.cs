@@ -169,6 +169,4 @@ else	volMult = 1.0f;
 
 setVolume();
 }
-
-public virtual void Main() {}
 }

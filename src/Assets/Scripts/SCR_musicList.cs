@@ -9,6 +9,4 @@ public AudioClip[] music;
 public virtual void Awake () 
 {
 }
-
-public virtual void Main() {}
 }

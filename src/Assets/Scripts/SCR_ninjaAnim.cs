@@ -795,8 +795,4 @@ public class SCR_ninjaAnim : MonoBehaviour
 			action++;
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

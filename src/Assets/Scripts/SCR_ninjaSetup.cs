@@ -10,14 +10,6 @@ public class SCR_ninjaSetup : UnityEngine.MonoBehaviour
     public UnityEngine.Texture texCoat;
     public UnityEngine.Texture texKatana;
     public UnityEngine.GameObject moveIconObj;
-
-    public SCR_ninjaSetup() : base()
-    {
-    }
-
-    public void Main()
-    {
-    }
 }
 
 [Serializable]
@@ -53,10 +45,6 @@ public class SCR_option : UnityEngine.MonoBehaviour
     private UnityEngine.Vector2 scaleDefault;
     private float scale = 1f;
     private UnityEngine.Vector2 hitBoxMult;
-
-    public SCR_option() : base()
-    {
-    }
 
     public virtual void startUp(int i, string txt, UnityEngine.Texture tex, int t, int l)
     {
@@ -500,10 +488,6 @@ public class SCR_option : UnityEngine.MonoBehaviour
     {
         ((SCR_text)this.text.GetComponent(typeof(SCR_text))).updateText(str);
     }
-
-    public void Main()
-    {
-    }
 }
 
 [Serializable]
@@ -512,10 +496,6 @@ public class SCR_particle : UnityEngine.MonoBehaviour
     public float lifespan;
     private int state;
     private float stateCounter;
-
-    public SCR_particle() : base()
-    {
-    }
 
     public virtual void Update()
     {
@@ -540,10 +520,6 @@ public class SCR_particle : UnityEngine.MonoBehaviour
             }
         }
     }
-
-    public void Main()
-    {
-    }
 }
 
 [Serializable]
@@ -556,10 +532,6 @@ public class SCR_points : UnityEngine.MonoBehaviour
     private UnityEngine.Vector3 posDefault;
     private UnityEngine.Vector3 colour;
     private UnityEngine.Vector3 colourTarget;
-
-    public SCR_points() : base()
-    {
-    }
 
     public virtual void startUp(int points, UnityEngine.Vector3 pointsPos)
     {
@@ -625,10 +597,6 @@ public class SCR_points : UnityEngine.MonoBehaviour
     {
         ((UnityEngine.GUIText)this.GetComponent(typeof(UnityEngine.GUIText))).material.SetColor("_Color", new UnityEngine.Color(this.colour.x, this.colour.y, this.colour.z, this.alpha));
     }
-
-    public void Main()
-    {
-    }
 }
 
 [Serializable]
@@ -639,10 +607,6 @@ public class SCR_powerOrb : UnityEngine.MonoBehaviour
     private float scaleDefault = 1.9f;
     private float scale = 1f;
     private SCR_animated anim;
-
-    public SCR_powerOrb() : base()
-    {
-    }
 
     public virtual void Awake()
     {
@@ -693,10 +657,6 @@ public class SCR_powerOrb : UnityEngine.MonoBehaviour
             this.anim.playAnim(2);
         }
     }
-
-    public void Main()
-    {
-    }
 }
 
 [Serializable]
@@ -712,10 +672,6 @@ public class SCR_powerOrbHolder : UnityEngine.MonoBehaviour
     private UnityEngine.Vector3[] orbPos;
     private UnityEngine.Vector3[] orbPosTarget;
     private int[] orbState;
-
-    public SCR_powerOrbHolder() : base()
-    {
-    }
 
     public virtual void Awake()
     {
@@ -790,10 +746,6 @@ public class SCR_powerOrbHolder : UnityEngine.MonoBehaviour
             this.orbInterval = 360f / this.orbTotal;
         }
     }
-
-    public void Main()
-    {
-    }
 }
 
 [Serializable]
@@ -809,10 +761,6 @@ public class SCR_redLightning : UnityEngine.MonoBehaviour
     private float scaleTarget = 1f;
     private int action;
     private float actionCounter;
-
-    public SCR_redLightning() : base()
-    {
-    }
 
     public virtual void startUp(int ap)
     {
@@ -885,10 +833,6 @@ public class SCR_redLightning : UnityEngine.MonoBehaviour
             }
         }
     }
-
-    public void Main()
-    {
-    }
 }
 
 [Serializable]
@@ -902,10 +846,6 @@ public class SCR_scrapMetal : UnityEngine.MonoBehaviour
     private bool isVisible;
     private int flashTotal;
     private int counterMult;
-
-    public SCR_scrapMetal() : base()
-    {
-    }
 
     public virtual void startUp(UnityEngine.Vector3 forceDir, UnityEngine.Mesh mesh, UnityEngine.Texture tex)
     {
@@ -978,10 +918,6 @@ public class SCR_scrapMetal : UnityEngine.MonoBehaviour
             }
         }
     }
-
-    public void Main()
-    {
-    }
 }
 
 [Serializable]
@@ -995,10 +931,6 @@ public class SCR_screenFlash : UnityEngine.MonoBehaviour
     public bool fadeFinished;
     private bool autoFade;
     private int type;
-
-    public SCR_screenFlash() : base()
-    {
-    }
 
     public virtual void startUp(int com, bool fadeIn, float alphaMax, string colourCom, float fadeInSpeed, float fadeOutSpeed, bool af, int cm)
     {
@@ -1092,9 +1024,5 @@ public class SCR_screenFlash : UnityEngine.MonoBehaviour
     private void displayColour()
     {
         this.guiTexture.color = new UnityEngine.Color(this.colour.x, this.colour.y, this.colour.z, this.alpha * 0.5f);
-    }
-
-    public void Main()
-    {
     }
 }

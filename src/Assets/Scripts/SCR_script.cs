@@ -519,10 +519,4 @@ public class SCR_script : MonoBehaviour
 		return t;
 
 	}
-	
-
-	public virtual void Main()
-	{
-		
-	}
 }

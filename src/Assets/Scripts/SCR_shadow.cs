@@ -91,8 +91,4 @@ public class SCR_shadow : MonoBehaviour
 	{
 		Destroy(gameObject);	
 	}
-	
-	public virtual void Main()
-	{
-	}
 }

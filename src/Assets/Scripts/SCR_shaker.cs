@@ -74,8 +74,4 @@ public class SCR_shaker : MonoBehaviour
 		if (shakeDir) Destroy(shakeDir);
 		shakeAmount = 0;
 	}
-		
-	public virtual void Main()
-	{
-	}
 }

@@ -100,8 +100,4 @@ public class SCR_soundStack : MonoBehaviour
 			((SCR_sound)child.GetComponent(typeof(SCR_sound))).fadeOut(fs);
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -180,8 +180,4 @@ public class SCR_terrain : MonoBehaviour
 		localScale4.y = scaledHeight;
 		base.transform.localScale = localScale4;
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -527,8 +527,4 @@ public class SCR_terrainGenerator : MonoBehaviour
 		}
 		mesh.uv = uv;
 	}
-	
-	public new virtual void Main()
-	{
-	}
 }

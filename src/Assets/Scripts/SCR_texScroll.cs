@@ -50,8 +50,4 @@ public class SCR_texScroll : MonoBehaviour
 		}
 		GetComponent<Renderer>().material.SetTextureOffset("_MainTex", new Vector2(texScroll[0], texScroll[1]));
 	}
-	
-	public new virtual void Main()
-	{
-	}
 }

@@ -366,8 +366,4 @@ public class SCR_text : MonoBehaviour
 			shadow.GetComponent<GUIText>().enabled = com;
 		}
 	}
-	
-	public new virtual void Main()
-	{
-	}
 }
