@@ -141,7 +141,7 @@ public class  SCR_ai  :  MonoBehaviour
         if (!this.isMenu)
             base.transform.rotation = Quaternion.Slerp(base.transform.rotation, this.rotTarget, Time.deltaTime * 8.5F);
 
-        if ((bool) this.shade)
+        if (this.shade)
             ((SCR_shadow)this.shade.GetComponent<SCR_shadow>()).updatePos(new Vector2(((Transform) this.central).transform.position.x, ((Transform) this.central).transform.position.z));
 	}
 

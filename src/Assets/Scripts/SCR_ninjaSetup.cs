@@ -822,7 +822,7 @@ public class SCR_redLightning : UnityEngine.MonoBehaviour
             float dist;
             for (int i = 0; i < defenceObjs.Length; i++)
             {
-                if ((bool)(UnityEngine.Object)(SCR_enemyTarget)defenceObjs[i].GetComponent(typeof(SCR_enemyTarget)) && ((SCR_enemyTarget)defenceObjs[i].GetComponent(typeof(SCR_enemyTarget))).targetable)
+                if ((SCR_enemyTarget)defenceObjs[i].GetComponent(typeof(SCR_enemyTarget)) && ((SCR_enemyTarget)defenceObjs[i].GetComponent(typeof(SCR_enemyTarget))).targetable)
                 {
                     dist = UnityEngine.Vector2.Distance(new UnityEngine.Vector2(defenceObjs[i].transform.position.x, defenceObjs[i].transform.position.z), new UnityEngine.Vector2(this.transform.position.x, this.transform.position.z));
                     if (dist < ((SCR_defence)defenceObjs[i].GetComponent(typeof(SCR_defence))).radius + this.hitRadius)

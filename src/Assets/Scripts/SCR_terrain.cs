@@ -6,7 +6,7 @@ public class SCR_terrain : MonoBehaviour
 {
 	public virtual void startUp(int com, float sc)
 	{
-		GameObject distantObject = default(GameObject);
+		GameObject distantObject = null;
 		base.transform.localScale = new Vector3(0f - sc, sc, sc);
 		int skyIndex = 0;
 		GameObject controller = GameObject.FindWithTag("GameController");
@@ -33,7 +33,7 @@ public class SCR_terrain : MonoBehaviour
 		meshSource = (GameObject)Resources.Load(resourcePath + "COL");
 		((MeshCollider)GetComponent(typeof(MeshCollider))).mesh = ((MeshFilter)meshSource.transform.Find(meshPrefix + "COL").GetComponent(typeof(MeshFilter))).mesh;
 		Transform edge = base.transform.Find("edge");
-		if ((bool)((SCR_levelSetup)controller.GetComponent(typeof(SCR_levelSetup))).edgeTex[com])
+		if (((SCR_levelSetup)controller.GetComponent(typeof(SCR_levelSetup))).edgeTex[com])
 		{
 			meshSource = (GameObject)Resources.Load(resourcePath + "edge");
 			((MeshFilter)edge.GetComponent(typeof(MeshFilter))).mesh = ((MeshFilter)meshSource.transform.Find(meshPrefix + "edge").GetComponent(typeof(MeshFilter))).mesh;
@@ -44,14 +44,14 @@ public class SCR_terrain : MonoBehaviour
 		((MeshFilter)ground.GetComponent(typeof(MeshFilter))).mesh = ((MeshFilter)meshSource.transform.Find(meshPrefix + "ground").GetComponent(typeof(MeshFilter))).mesh;
 		ground.renderer.material.mainTexture = ((SCR_levelSetup)controller.GetComponent(typeof(SCR_levelSetup))).groundTex[com];
 		Transform elevated = base.transform.Find("elevated");
-		if ((bool)((SCR_levelSetup)controller.GetComponent(typeof(SCR_levelSetup))).elevatedTex[com])
+		if (((SCR_levelSetup)controller.GetComponent(typeof(SCR_levelSetup))).elevatedTex[com])
 		{
 			meshSource = (GameObject)Resources.Load(resourcePath + "elevated");
 			((MeshFilter)elevated.GetComponent(typeof(MeshFilter))).mesh = ((MeshFilter)meshSource.transform.Find(meshPrefix + "elevated").GetComponent(typeof(MeshFilter))).mesh;
 			elevated.renderer.material.mainTexture = ((SCR_levelSetup)controller.GetComponent(typeof(SCR_levelSetup))).elevatedTex[com];
 		}
 		Transform road = base.transform.Find("road");
-		if ((bool)((SCR_levelSetup)controller.GetComponent(typeof(SCR_levelSetup))).roadTex[com])
+		if (((SCR_levelSetup)controller.GetComponent(typeof(SCR_levelSetup))).roadTex[com])
 		{
 			meshSource = (GameObject)Resources.Load(resourcePath + "road");
 			((MeshFilter)road.GetComponent(typeof(MeshFilter))).mesh = ((MeshFilter)meshSource.transform.Find(meshPrefix + "road").GetComponent(typeof(MeshFilter))).mesh;
@@ -70,7 +70,7 @@ public class SCR_terrain : MonoBehaviour
 		shadow.transform.position = shadowPosition;
 		shadow.renderer.material.SetColor("_TintColor", new Color(0f, 0f, 0f, 0.3529f));
 		Transform block = base.transform.Find("block");
-		if ((bool)((SCR_levelSetup)controller.GetComponent(typeof(SCR_levelSetup))).blockTex[com])
+		if (((SCR_levelSetup)controller.GetComponent(typeof(SCR_levelSetup))).blockTex[com])
 		{
 			meshSource = (GameObject)Resources.Load(resourcePath + "block");
 			((MeshFilter)block.GetComponent(typeof(MeshFilter))).mesh = ((MeshFilter)meshSource.transform.Find(meshPrefix + "block").GetComponent(typeof(MeshFilter))).mesh;

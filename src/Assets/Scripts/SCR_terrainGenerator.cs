@@ -71,7 +71,7 @@ public class SCR_terrainGenerator : MonoBehaviour
 				if (tile < 71)
 				{
 					GameObject colliderPiece = new GameObject("collider");
-					colliderPiece.gameObject.tag = "Finish";
+					colliderPiece.tag = "Finish";
 					colliderPiece.transform.position = tilePos;
 					colliderPiece.AddComponent(typeof(MeshFilter));
 					Mesh colliderMesh = null;
@@ -113,7 +113,7 @@ public class SCR_terrainGenerator : MonoBehaviour
 				if (tile > 0 && tile < 21 && tile != 11)
 				{
 					GameObject edgePiece = new GameObject("edge");
-					edgePiece.gameObject.tag = "Finish";
+					edgePiece.tag = "Finish";
 					edgePiece.transform.position = tilePos;
 					edgePiece.AddComponent(typeof(MeshFilter));
 					Mesh edgeMesh = null;
@@ -157,7 +157,7 @@ public class SCR_terrainGenerator : MonoBehaviour
 				if (tile == 0 || ((tile >= 21 && tile < 41) || ((tile >= 51 && tile < 71) && com != 9)))
 				{
 					GameObject groundPiece = new GameObject("ground");
-					groundPiece.gameObject.tag = "Finish";
+					groundPiece.tag = "Finish";
 					groundPiece.transform.position = tilePos;
 					groundPiece.transform.localEulerAngles = new Vector3(270f, 180f, 0f);
 					groundPiece.AddComponent(typeof(MeshFilter));
@@ -166,7 +166,7 @@ public class SCR_terrainGenerator : MonoBehaviour
 				if (tile >= 1 && tile < 21)
 				{
 					GameObject elevatedPiece = new GameObject("elevated");
-					elevatedPiece.gameObject.tag = "Finish";
+					elevatedPiece.tag = "Finish";
 					elevatedPiece.transform.position = tilePos;
 					elevatedPiece.AddComponent(typeof(MeshFilter));
 					Mesh elevatedMesh = mesh_Flat[1];
@@ -191,7 +191,7 @@ public class SCR_terrainGenerator : MonoBehaviour
 				if (tile >= 51 && tile < 71)
 				{
 					GameObject blockPiece = new GameObject("block");
-					blockPiece.gameObject.tag = "Finish";
+					blockPiece.tag = "Finish";
 					blockPiece.transform.position = tilePos;
 					blockPiece.AddComponent(typeof(MeshFilter));
 					bool hasShadow = true;
@@ -203,7 +203,7 @@ public class SCR_terrainGenerator : MonoBehaviour
 					if (hasShadow)
 					{
 						shadowPiece = new GameObject("shadow");
-						shadowPiece.gameObject.tag = "Finish";
+						shadowPiece.tag = "Finish";
 						shadowPiece.transform.position = tilePos;
 						shadowPiece.AddComponent(typeof(MeshFilter));
 					}
@@ -235,7 +235,7 @@ public class SCR_terrainGenerator : MonoBehaviour
 				if (tile >= 21 && tile < 41)
 				{
 					GameObject roadPiece = new GameObject("road");
-					roadPiece.gameObject.tag = "Finish";
+					roadPiece.tag = "Finish";
 					roadPiece.transform.position = tilePos;
 					roadPiece.AddComponent(typeof(MeshFilter));
 					int roadSet = 0;
@@ -283,7 +283,7 @@ public class SCR_terrainGenerator : MonoBehaviour
 		if (com == 9)
 		{
 			GameObject edgePiece = new GameObject("edge");
-			edgePiece.gameObject.tag = "Finish";
+			edgePiece.tag = "Finish";
 			edgePiece.transform.position = Vector3.zero;
 			edgePiece.AddComponent(typeof(MeshFilter));
 			edgePiece.transform.localEulerAngles = new Vector3(270f, 180f, 0f);
@@ -293,7 +293,7 @@ public class SCR_terrainGenerator : MonoBehaviour
 		createShadow(mapSize, tileEdge, offset);
 		GameObject mergedCollider = new GameObject("mergeMesh");
 		mergeMesh(mergedCollider, "collider");
-		GameObject mergedEdge = default(GameObject);
+		GameObject mergedEdge = null;
 		if (hasEdge)
 		{
 			mergedEdge = new GameObject("mergeMesh");
@@ -305,7 +305,7 @@ public class SCR_terrainGenerator : MonoBehaviour
 		GameObject mergedElevated = new GameObject("mergeMesh");
 		mergeMesh(mergedElevated, "elevated");
 		mergeTexture(mergedElevated);
-		GameObject mergedRoad = default(GameObject);
+		GameObject mergedRoad = null;
 		if (hasRoad)
 		{
 			mergedRoad = new GameObject("mergeMesh");
@@ -313,7 +313,7 @@ public class SCR_terrainGenerator : MonoBehaviour
 		}
 		GameObject mergedShadow = new GameObject("mergeMesh");
 		mergeMesh(mergedShadow, "shadow");
-		GameObject mergedBlock = default(GameObject);
+		GameObject mergedBlock = null;
 		if (hasBlock)
 		{
 			mergedBlock = new GameObject("mergeMesh");
@@ -485,7 +485,7 @@ public class SCR_terrainGenerator : MonoBehaviour
 	{
 		float angle = shRotSlot * 90;
 		GameObject shadowPiece = new GameObject("shadow");
-		shadowPiece.gameObject.tag = "Finish";
+		shadowPiece.tag = "Finish";
 		shadowPiece.transform.position = shPos;
 		shadowPiece.transform.localEulerAngles = new Vector3(270f, 180f, angle);
 		shadowPiece.AddComponent(typeof(MeshFilter));

@@ -466,7 +466,7 @@ public class SCR_menu : MonoBehaviour
 		gui.removeText(17);
 		gui.removeOption(98);for (int k= 0; k < 9; k++) gui.removeOption(k + 100); //removes upgrades icons
 		
-		int level = default(int);
+		int level = 0;
 		string text = null;
 		string display = null;
 		
