@@ -115,16 +115,16 @@ public class SCR_terrain : MonoBehaviour
 			if (com == 0)
 			{
 				float roadScaleZ = 1.125f;
-				Vector3 localScale2 = road.transform.localScale;
-				localScale2.z = roadScaleZ;
-				road.transform.localScale = localScale2;
+				Vector3 roadScale = road.transform.localScale;
+				roadScale.z = roadScaleZ;
+				road.transform.localScale = roadScale;
 			}
 			if (com == 1)
 			{
 				float roadScaleX = 1.125f;
-				Vector3 localScale3 = road.transform.localScale;
-				localScale3.x = roadScaleX;
-				road.transform.localScale = localScale3;
+				Vector3 roadScale = road.transform.localScale;
+				roadScale.x = roadScaleX;
+				road.transform.localScale = roadScale;
 			}
 			skyObject.transform.localScale = new Vector3(35f, 35f, 8f);
 			heightScale = 1.5f;
@@ -161,9 +161,9 @@ public class SCR_terrain : MonoBehaviour
 			{
 				edgeScale = new Vector2(1f, 1f);
 				float edgeY = 0.0035f;
-				Vector3 localPosition2 = edge.transform.localPosition;
-				localPosition2.y = edgeY;
-				edge.transform.localPosition = localPosition2;
+				Vector3 edgePosition = edge.transform.localPosition;
+				edgePosition.y = edgeY;
+				edge.transform.localPosition = edgePosition;
 			}
 		}
 		ground.renderer.material.SetTextureScale("_MainTex", groundScale);
@@ -176,8 +176,8 @@ public class SCR_terrain : MonoBehaviour
 			distantObject.renderer.material.SetTextureScale("_MainTex", distantScale);
 		}
 		float scaledHeight = base.transform.localScale.y * heightScale;
-		Vector3 localScale4 = base.transform.localScale;
-		localScale4.y = scaledHeight;
-		base.transform.localScale = localScale4;
+		Vector3 terrainScale = base.transform.localScale;
+		terrainScale.y = scaledHeight;
+		base.transform.localScale = terrainScale;
 	}
 }

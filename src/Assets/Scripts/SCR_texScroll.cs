@@ -22,31 +22,31 @@ public class SCR_texScroll : MonoBehaviour
 	
 	public virtual void Update()
 	{
-		int num = 0;
-		while (num < 2)
+		int axis = 0;
+		while (axis < 2)
 		{
-			if (texSpeed[num] != 0)
+			if (texSpeed[axis] != 0)
 			{
-				float num2 = Time.deltaTime * texSpeed[num];
-				if (!(num2 <= 1f))
+				float step = Time.deltaTime * texSpeed[axis];
+				if (!(step <= 1f))
 				{
-					num2 = 1f;
+					step = 1f;
 				}
-				if (!(num2 >= -1f))
+				if (!(step >= -1f))
 				{
-					num2 = -1f;
+					step = -1f;
 				}
-				texScroll[num] = texScroll[num] + num2;
-				if (!(texScroll[num] < 1f))
+				texScroll[axis] = texScroll[axis] + step;
+				if (!(texScroll[axis] < 1f))
 				{
-					texScroll[num] = texScroll[num] - 1f;
+					texScroll[axis] = texScroll[axis] - 1f;
 				}
-				if (!(texScroll[num] > -1f))
+				if (!(texScroll[axis] > -1f))
 				{
-					texScroll[num] = texScroll[num] + 1f;
+					texScroll[axis] = texScroll[axis] + 1f;
 				}
 			}
-			num++;
+			axis++;
 		}
 		GetComponent<Renderer>().material.SetTextureOffset("_MainTex", new Vector2(texScroll[0], texScroll[1]));
 	}
