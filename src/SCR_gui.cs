@@ -84,8 +84,7 @@ public class SCR_gui : MonoBehaviour {
 	}
 	//kill all instances of textBox
 	public virtual void removeTextBox (){
-		GameObject[] gtexts = null;
-		gtexts = GameObject.FindGameObjectsWithTag("TextBox");
+		GameObject[] gtexts = GameObject.FindGameObjectsWithTag("TextBox");
 		foreach ( GameObject gtext in gtexts )
 		{((SCR_textBox)gtext.GetComponent(typeof(SCR_textBox))).kill();}
 	}
@@ -196,8 +195,7 @@ public class SCR_gui : MonoBehaviour {
 	}
 	//removes option with id
 	public virtual void removeOption ( int id ){
-		GameObject[] goptions = null;
-		goptions = GameObject.FindGameObjectsWithTag("Option");
+		GameObject[] goptions = GameObject.FindGameObjectsWithTag("Option");
 		foreach ( GameObject goption in goptions )
 		{((SCR_option)goption.GetComponent(typeof(SCR_option))).killSpecific(id);}
 	}

@@ -229,8 +229,7 @@ public class SCR_torrentGun : MonoBehaviour {
 		}
 	}
 	void findTarget(){
-		GameObject[] targetList = null;
-		targetList = GameObject.FindGameObjectsWithTag("Enemy");
+		GameObject[] targetList = GameObject.FindGameObjectsWithTag("Enemy");
 		if(targetList.Length > 0){
 			float targetDist = Mathf.Infinity;
 			foreach(GameObject ua in targetList){

@@ -53,8 +53,7 @@ public class SCR_flamethrower : MonoBehaviour
 
     private void hitDefence()
     {
-        GameObject[] defences = null;
-        defences = GameObject.FindGameObjectsWithTag("Defence");
+        GameObject[] defences = GameObject.FindGameObjectsWithTag("Defence");
         if (defences.Length > 0)
         {
             GameObject[] targets = defences;

@@ -174,8 +174,7 @@ public class SCR_input : MonoBehaviour
 
   public virtual int optionCycle(int com)
   { // Main command for GUI options
-    GameObject[] objOption = null;
-    objOption = GameObject.FindGameObjectsWithTag("Option");
+    GameObject[] objOption = GameObject.FindGameObjectsWithTag("Option");
     int returntype = 0;
     foreach (GameObject go in objOption)
     {
@@ -228,8 +227,7 @@ public class SCR_input : MonoBehaviour
   }
   public virtual void textBoxCycle(int com)
   { // Main command for text boxes
-    GameObject[] objTextBox = null;
-    objTextBox = GameObject.FindGameObjectsWithTag("TextBox");
+    GameObject[] objTextBox = GameObject.FindGameObjectsWithTag("TextBox");
     foreach (GameObject go in objTextBox)
     {
       if (com == 0)

@@ -67,8 +67,7 @@ public virtual void Update ()
 
 private void hitEnemy()
 {
-	GameObject[] objs = null;
-	objs = GameObject.FindGameObjectsWithTag("Enemy");
+	GameObject[] objs = GameObject.FindGameObjectsWithTag("Enemy");
 	
 	if (objs.Length > 0) {
 		foreach(GameObject o in objs) {

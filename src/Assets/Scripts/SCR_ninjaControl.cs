@@ -344,8 +344,7 @@ public class SCR_ninjaControl : MonoBehaviour {
 	}
 
 	void attackCheck (int com) {
-		GameObject[] targetAry = null;
-		targetAry = GameObject.FindGameObjectsWithTag("Enemy");
+		GameObject[] targetAry = GameObject.FindGameObjectsWithTag("Enemy");
 		if (targetAry.Length > 0) {
 			float posDifMag = Mathf.Infinity;
 			for (int i = 0, iEnd = targetAry.Length; i < iEnd; i++) { //find closest target
@@ -382,8 +381,7 @@ public class SCR_ninjaControl : MonoBehaviour {
 	}
 
 	void getHitList () {
-		GameObject[] targetAry = null;
-		targetAry = GameObject.FindGameObjectsWithTag("Enemy");
+		GameObject[] targetAry = GameObject.FindGameObjectsWithTag("Enemy");
 		int hits = 1;
 		GameObject targetAngle = new GameObject("targetAngle");
 		for (int i = 0; i < 2; i++) { //0: counter, 1: store
@@ -616,8 +614,7 @@ public class SCR_ninjaControl : MonoBehaviour {
 
 	bool defenceCheck (int com) {
 		bool go = true;
-		GameObject[] defenceAry = null;
-		defenceAry = GameObject.FindGameObjectsWithTag("Defence");
+		GameObject[] defenceAry = GameObject.FindGameObjectsWithTag("Defence");
 		if (defenceAry.Length > 0) {
 			for (int i = 0, iEnd = defenceAry.Length; i < iEnd; i++) {
 				if (defenceAry[i].GetComponent<SCR_defence>().alive) {
