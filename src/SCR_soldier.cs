@@ -197,10 +197,8 @@ pos.y = pos.y - Time.deltaTime * 0.35f;
 ((SCR_shaker)GetComponent (typeof(SCR_shaker))).shake (.3f);
 transform.position = pos;
 Vector3 position = transform.position;
-position.x = transform.position.x + ((SCR_shaker)GetComponent (typeof(SCR_shaker))).shakeOffset.x;
-transform.position = position;
-position = transform.position;
-position.z = transform.position.z + ((SCR_shaker)GetComponent (typeof(SCR_shaker))).shakeOffset.z;
+position.x += ((SCR_shaker)GetComponent (typeof(SCR_shaker))).shakeOffset.x;
+position.z += ((SCR_shaker)GetComponent (typeof(SCR_shaker))).shakeOffset.z;
 transform.position = position;
 colour = Mathf.MoveTowards (colour, 0, Time.deltaTime * 0.5f);
 updateDisplay (1);
@@ -236,7 +234,7 @@ actionNext ();
 }
 if (action == 21 || action == 22) {
 Vector3 position = transform.position;
-position.y = transform.position.y + fallSpeed [0] * Time.deltaTime;
+position.y += fallSpeed [0] * Time.deltaTime;
 transform.position = position;
 }
 			if (action == 22) {
